@@ -177,14 +177,14 @@ public class ConfigScreen : MonoBehaviour
 
     void OnItemAlreadyOwned(string sku)
     {
-         string name = sku.Substring(25);
+         string name = sku.Substring(24);
         if (name == "removeads")
             SetRemoveAdsTrue();
     }
 
     void OnPurchaseCompleted(SmartIAPReceipt receipt)
     {
-        string name = receipt.sku.Substring(25);
+        string name = receipt.sku.Substring(24);
         PlayerPrefs.SetInt("hePay", 1);
         if (name == "removeads")
         {

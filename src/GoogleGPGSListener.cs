@@ -245,7 +245,7 @@ public class GoogleGPGSListener : MonoBehaviour
 		}
 
         GoogleGPGS.Instance().LoadAchievements();
-		GoogleGPGS.Instance().LoadCurrentPlayerLeaderboardScore("YOUR_LEADERBOARD_ID", GoogleLeaderboardTimeSpan.AllTime, GoogleLeaderboardCollection.Public);
+		GoogleGPGS.Instance().LoadCurrentPlayerLeaderboardScore(AchievementsNames.leaderboard_score, GoogleLeaderboardTimeSpan.AllTime, GoogleLeaderboardCollection.Public);
 	}
 
 	private void	OnUserFailedToLogIn(string err)

@@ -75,7 +75,7 @@ public class GooglePlayManager : MonoBehaviour
             return;
 
         if (GoogleGPGS.Instance().IsUserLoggedIn())
-            GoogleGPGS.Instance().SubmitScore(@"LEADERBOARD_ID_PLACEHOLDER",score);
+            GoogleGPGS.Instance().SubmitScore(AchievementsNames.leaderboard_score,score);
     }
 
 
@@ -99,6 +99,6 @@ public class GooglePlayManager : MonoBehaviour
             GoogleGPGS.Instance().Login();
         }
         if (GoogleGPGS.Instance().IsUserLoggedIn())
-            GoogleGPGS.Instance().ShowLeaderboard(@"LEADERBOARD_ID_PLACEHOLDER");
+            GoogleGPGS.Instance().ShowLeaderboard(AchievementsNames.leaderboard_score);
     }
 }

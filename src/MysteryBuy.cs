@@ -134,8 +134,8 @@ public class MysteryBuy: MonoBehaviour{
 	}
 
 	void ReportAchievementSkins(bool success){
-		AchievementsManager.instance.ProgressiveAchievement ("ACHIEVEMENT_ID_SKINS_5", playerCount, 5);
-		AchievementsManager.instance.ProgressiveAchievement ("ACHIEVEMENT_ID_SKINS_10", playerCount, 10);
-		AchievementsManager.instance.ProgressiveAchievement ("ACHIEVEMENT_ID_SKINS_20", playerCount, 20);
+		AchievementsManager.instance.ProgressiveAchievement (AchievementsNames.five_monkeys, playerCount, 5);
+		AchievementsManager.instance.ProgressiveAchievement (AchievementsNames.ten_monkeys, playerCount, 10);
+		AchievementsManager.instance.ProgressiveAchievement (AchievementsNames.twenty_monkeys, playerCount, 20);
 	}
 }

@@ -76,7 +76,7 @@ public class PlayerScript : MonoBehaviour
         {
             StaticVars.dead = true;
 
-            AchievementsManager.instance.ReportHiddenAchievement("YOUR_ACHIEVEMENT_ID_1");
+            AchievementsManager.instance.ReportHiddenAchievement(AchievementsNames.turbomonkey);
             ani.Play("Dead");
             if (!IsInvoking("GameOver"))
                 Invoke("GameOver", 1);
@@ -330,7 +330,7 @@ public class PlayerScript : MonoBehaviour
                 ani.SetBool("grabbing", true);
             }
             if (au.clip == collisionSound)
-                AchievementsManager.instance.ReportHiddenAchievement("YOUR_ACHIEVEMENT_ID_2");
+                AchievementsManager.instance.ReportHiddenAchievement(AchievementsNames.inmortal);
         }
         else if (coll.gameObject.tag == "ground")
         {

@@ -207,7 +207,7 @@ public class ScrollerScript : MonoBehaviour {
 	}
 
 	private void AddSkin(string sku, bool alreadyHave){
-		string s=sku.Substring(25);
+		string s=sku.Substring(24);
 		if(s=="removeads"){
 			canPressBtn=true;
 			return;

@@ -123,7 +123,7 @@ public class SharkScript : MonoBehaviour
     {
         if (coll.gameObject.tag == "Player")
         {
-            AchievementsManager.instance.ReportHiddenAchievement("YOUR_ACHIEVEMENT_ID_3");
+            AchievementsManager.instance.ReportHiddenAchievement(AchievementsNames.sharkair);
             Jump();
         }
     }

@@ -70,7 +70,7 @@ public class SmartIAPListener : MonoBehaviour
         string productID = "com.zalvirex.monkeyrope.";      
         foreach (Skin item in System.Enum.GetValues(typeof(Skin)))
         {
-            if (item != Skin.normal)
+            if (item != Skin.mrmonkey)
             {
                 try
                 {
@@ -102,7 +102,7 @@ public class SmartIAPListener : MonoBehaviour
         {
             Debug.Log(GetType().ToString() + " - OnOwnedItemReported(" + sku + ") Fired.");
         }
-        string productID = sku.Substring(25, sku.Length - 25);
+        string productID = sku.Substring(24, sku.Length - 24);
         ActiveItem(productID);
     }
 
