@@ -1,0 +1,45 @@
+// Stand-in for the Unity engine: WWW and WWWForm, doing real HTTP (GET, or a form-urlencoded POST).
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+    public class WWWForm
+    {
+        internal List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
+        public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value)); }
+        public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
+    }
+
+    public class WWW : IEngineAwaitable
+    {
+        static HttpClient client;
+        static HttpClient Client { get { return client ?? (client = new HttpClient { Timeout = System.TimeSpan.FromSeconds(10) }); } }
+
+        Task task;
+        public string url { get; private set; }
+        public byte[] bytes { get; private set; }
+        public string error { get; private set; }
+
+        public WWW(string url) { this.url = url; task = Fetch(null); }
+        public WWW(string url, WWWForm form) { this.url = url; task = Fetch(new FormUrlEncodedContent(form.fields)); }
+
+        public bool isDone { get { return task.IsCompleted; } }
+        bool IEngineAwaitable.keepWaiting { get { return !isDone; } }
+        public string text { get { return bytes == null ? "" : System.Text.Encoding.UTF8.GetString(bytes); } }
+
+        async Task Fetch(HttpContent form)
+        {
+            try
+            {
+                using (HttpResponseMessage r = form == null ? await Client.GetAsync(url) : await Client.PostAsync(url, form))
+                {
+                    bytes = await r.Content.ReadAsByteArrayAsync();
+                    if (!r.IsSuccessStatusCode) error = (int)r.StatusCode + " " + r.ReasonPhrase;
+                }
+            }
+            catch (System.Exception e) { error = e.Message; }
+        }
+    }
+}
