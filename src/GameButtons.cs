@@ -1,0 +1,81 @@
+/*
+ * The game scene's menu. The run starts with the first tap on the play area (anywhere but the
+ * pause corner that PlayerScript watches), which also hides the menu; PlayerScript makes the jump
+ * from the same tap whatever the order of their Updates. Menu buttons are clicked through the UI
+ * and do not count as taps. The social pair (leaderboard, achievements) and the sign-in button
+ * take turns.
+ */
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;
+using CodeStage.AntiCheat.ObscuredTypes;
+
+public class GameButtons : MonoBehaviour {
+	public static GameButtons Instance;
+
+	[SerializeField]
+	GameObject menu, tutorialUI, configScreen, mysteryScreen, mysteryBox;
+	[SerializeField]
+	Button shop, settings, mystery, skip, signIn, leaderboard, achievements;
+	[SerializeField]
+	AudioSource au;
+
+	void Awake() {
+		Instance = this;
+		StaticVars.gameStarted = false;
+		menu.SetActive(true);
+		tutorialUI.SetActive(StaticVars.tutorial);
+		Listen(shop, delegate { SceneManager.LoadScene(2); });
+		Listen(settings, delegate { configScreen.SetActive(true); });
+		Listen(mystery, delegate {
+			mysteryScreen.SetActive(true);
+			mysteryBox.SetActive(true);
+			MusicScript.Mute();
+		});
+		Listen(skip, delegate {
+			StaticVars.tutorial = false;
+			ObscuredPrefs.SetBool("tutorial", false);
+			ObscuredPrefs.Save();
+			// A fresh scene drops the tutorial's fixed obstacles and any tap-now freeze.
+			SceneManager.LoadScene(1);
+		});
+		Listen(signIn, delegate { GooglePlayManager.Auth(true); });
+		Listen(leaderboard, delegate { GooglePlayManager.ShowLeaderBoard(); });
+		Listen(achievements, delegate { GooglePlayManager.ShowAchievements(); });
+		if (GooglePlayManager.instance.auth && GoogleGPGS.Instance().IsUserLoggedIn())
+			ShowSocialButtons();
+		else
+			HideSocialButtons();
+	}
+
+	void Listen(Button b, UnityEngine.Events.UnityAction action) {
+		b.onClick.AddListener(delegate {
+			if (!UIRippleEffect.Instance.ended) {
+				au.Play();
+				UIRippleEffect.Instance.AddTransition(b);
+			} else
+				action();
+		});
+	}
+
+	void Update() {
+		if (StaticVars.gameStarted || !Input.GetButtonDown("Fire1"))
+			return;
+		if (Input.mousePosition.x / Screen.width > 0.94f && Input.mousePosition.y / Screen.height > 0.82f)
+			return;
+		StaticVars.gameStarted = true;
+		menu.SetActive(false);
+	}
+
+	public void ShowSocialButtons() {
+		signIn.gameObject.SetActive(false);
+		leaderboard.gameObject.SetActive(true);
+		achievements.gameObject.SetActive(true);
+	}
+
+	public void HideSocialButtons() {
+		signIn.gameObject.SetActive(true);
+		leaderboard.gameObject.SetActive(false);
+		achievements.gameObject.SetActive(false);
+	}
+}

@@ -1,0 +1,46 @@
+/*
+ * Pause panel: Pause stops time and shows it; resume hides it and gives back the time scale the
+ * run had (1, or 0 while the tutorial's tap-now waits).
+ */
+using UnityEngine;
+using UnityEngine.UI;
+
+public class PauseScreenScript : MonoBehaviour {
+	public static PauseScreenScript Instance;
+
+	[SerializeField]
+	GameObject panel;
+	[SerializeField]
+	Button resume;
+	[SerializeField]
+	AudioSource au;
+	float timeScale = 1;
+
+	void Awake() {
+		Instance = this;
+		StaticVars.paused = false;
+		panel.SetActive(false);
+		resume.onClick.AddListener(delegate {
+			if (!UIRippleEffect.Instance.ended) {
+				au.Play();
+				UIRippleEffect.Instance.AddTransition(resume);
+			} else
+				Resume();
+		});
+	}
+
+	public void Pause() {
+		if (StaticVars.paused)
+			return;
+		StaticVars.paused = true;
+		timeScale = Time.timeScale;
+		Time.timeScale = 0;
+		panel.SetActive(true);
+	}
+
+	void Resume() {
+		StaticVars.paused = false;
+		Time.timeScale = timeScale;
+		panel.SetActive(false);
+	}
+}
