@@ -65,6 +65,13 @@ public class GameButtons : MonoBehaviour {
 			return;
 		StaticVars.gameStarted = true;
 		menu.SetActive(false);
+		// The obstacles stood still on the menu (ObstacleScript.Start froze them); the run sets them going.
+		foreach (Transform t in GameManager.allSceneObjects) {
+			ObstacleScript o = t.GetComponent<ObstacleScript>();
+			if (o == null) continue;
+			if (o.ani != null) o.ani.enabled = true;
+			else o.obs7.enabled = true;
+		}
 	}
 
 	public void ShowSocialButtons() {
