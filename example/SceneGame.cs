@@ -90,13 +90,12 @@ public static partial class Scenes
         skins.transform.GetChild((int)Skin.rawr).gameObject.AddComponent<Animator>().HostClip(1f, true);
         skins.transform.GetChild((int)Skin.rawr).gameObject.AddComponent<SkinCustomAnimation>();
         Obj("Splash", player.transform, false);
-        GameObject anchor = Obj("CameraPlace", player.transform, false);
-        anchor.transform.localPosition = new Vector3(5.4f, 0, 0);
         GameObject trail = Obj("Trail", player.transform);
         Add<MonkeyTrailScript>(player, "trail", trail);
         GameObject coinSound = Obj("CoinSound");
         GameObject gm = Obj("GameManager");
-        GameManager manager = Add<GameManager>(gm, "cam", anchor.transform, "ropes", ropes);
+        GameManager manager = Add<GameManager>(gm, "cam", camera.transform, "ropes", ropes);
+        Add<CameraFollow>(camera, "target", player.transform);
         GameObject canvas = Obj("Canvas");
         canvas.AddComponent<Canvas>();
         Audio(canvas);
@@ -171,6 +170,7 @@ public static partial class Scenes
 
         GameObject hud = Obj("HUD", c);
         Text coins = Label("Coins", hud.transform);
+        coins.transform.localPosition = new Vector3(8, 4, 0); // the counter sits top right: reward coins fly there
 
         GameObject menu = Obj("Menu", c);
         Button shop = Btn("ShopButton", menu.transform), settings = Btn("SettingsButton", menu.transform), mystery = Btn("MysteryButton", menu.transform);

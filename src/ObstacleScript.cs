@@ -58,6 +58,8 @@ public class ObstacleScript : MonoBehaviour {
         transform.GetChild(rand).gameObject.SetActive(true);
         transform.GetChild(rand).GetChild(0).gameObject.SetActive(RandomBool(rand != 0 ? 0.6f : 0.1f));
         ani = transform.GetChild(rand).GetComponent<Animator>();
+        obs7 = transform.GetChild(rand).GetComponent<Obs7>();
+        speed = ani != null ? ani.speed : obs7.scaleSpeed;
 		// Goes through the setter, so the base speed is applied again.
 		canPass = false;
     }
