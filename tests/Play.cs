@@ -1,6 +1,7 @@
 // Test helper: every test starts a fresh world, as a new start of the app: the statics of the game and
 // its stand-ins back to their initial values, an empty save folder, the start's scenes, scene 0
-// loaded. The game server stand-in runs once for the whole test run.
+// loaded, and an empty game server stand-in (a new one for each test, so that no player's best,
+// skins or credits pass from one test to the next; not when GAME_SERVER_URL named an outside server).
 using System;
 using System.IO;
 using System.Linq;
@@ -13,13 +14,17 @@ using UnityEngine.UI;
 public abstract class Play : IDisposable
 {
     static string serverUrl;
+    static bool ownServer;
     protected readonly string saves;
     protected readonly System.Collections.Generic.List<string> log = new System.Collections.Generic.List<string>();
 
     protected Play()
     {
-        if (serverUrl == null)
+        if (serverUrl == null) ownServer = string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SERVER_URL"));
+        if (serverUrl == null || ownServer)
         {
+            Scenes.StopServer();
+            if (ownServer) Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
             Scenes.StartServer();
             serverUrl = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
         }
