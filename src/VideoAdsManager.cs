@@ -278,6 +278,7 @@ public class VideoAdsManager : MonoBehaviour
 				var coinsToAdd = (int)(70 + Random.value * 20);
 				ScoreScript.coin = ScoreScript.coin + coinsToAdd;
 				StaticVars.adTimestamp = 0;
+				gameOverScreen.SetActive (true);
 
 				string showVideoEvent = "show_rewarded_coins";
 				Dictionary<string,string> showVideoParameters = new Dictionary<string, string> ();
