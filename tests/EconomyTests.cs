@@ -1,0 +1,249 @@
+// Coins, skins and the server: rewarded-video coins, offerwall credits, the shop, the mystery box,
+// the store's report of owned items, and the sync of best and skins with the game's server.
+using System;
+using System.Linq;
+using System.Net.Http;
+using System.Reflection;
+using CodeStage.AntiCheat.ObscuredTypes;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class EconomyTests : Play
+{
+    const string Sku = "com.zalvirex.monkeyrope.", User = "ANDROIDlocalplayer";
+
+    // A request to the game server stand-in, as another device or the offerwall provider makes it.
+    static string Server(string pathAndQuery)
+    {
+        using (var c = new HttpClient())
+            return c.PostAsync(Environment.GetEnvironmentVariable("GAME_SERVER_URL") + pathAndQuery, null).Result.Content.ReadAsStringAsync().Result;
+    }
+
+    static string ServerState() { return Server("/sync?user=" + User); }
+
+    static int Pending() { return int.Parse(Server("/offerwall/credit?user=" + User + "&amount=0").Trim().Split('=')[1]); }
+
+    // Frames go on, with wall time for the server's answers, until the condition holds.
+    static void Until(Func<bool> done, float seconds = 3)
+    {
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        for (int f = 0; !done() && (f < seconds * 60 || clock.ElapsedMilliseconds < 3000); f++) { EngineHost.Frame(); System.Threading.Thread.Sleep(1); }
+        Assert.True(done());
+    }
+
+    // An SDK callback, raised as the native plugin would.
+    static void Raise(Type sdk, string ev, object arg)
+    {
+        ((Delegate)sdk.GetField(ev, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).DynamicInvoke(arg == null ? new object[0] : new[] { arg });
+    }
+
+    void SignedInGame()
+    {
+        PlayerPrefs.SetInt("playauth", 1);
+        ToGame();
+        Until(() => Logged("ServerConnectivity /sync <-"));
+    }
+
+    static void Die()
+    {
+        EngineHost.Collide(Find("Player"), Find("Water"));
+        Wait(3);
+    }
+
+    // Drags the shop's scroll view so that the row moves by dx places.
+    static void Browse(float dx)
+    {
+        ScrollRect scroll = Get<ScrollRect>("ScrollView");
+        scroll.velocity = new Vector2(dx * 60 / 0.007f / 6, 0);
+        EngineHost.Frames(6);
+        scroll.velocity = new Vector2(0, 0);
+        Wait(0.2f);
+    }
+
+    static int Coins { get { return ScoreScript.coin; } }
+
+    [Fact]
+    public void RewardedVideoGivesSeventyToEightyNineCoins()
+    {
+        ToGame();
+        Die();
+        Click("CoinsButton");
+        Assert.True(Logged("Supersonic: showing rewarded video"));
+        Until(() => Find("GameOver") != null); // back after the video, to play again
+        Wait(0.1f);
+        Assert.InRange(Coins, 70, 89);
+        Assert.Equal(Coins.ToString(), Get<Text>("Coins").text);
+    }
+
+    [Fact]
+    public void OfferwallCreditsFromTheServerBecomeCoins()
+    {
+        // Credits that arrive during the splash wait for the game scene and its coin animation.
+        Server("/offerwall/credit?user=" + User + "&amount=53");
+        PlayerPrefs.SetInt("playauth", 1);
+        ObscuredPrefs.SetBool("tutorial", false);
+        Start();
+        Until(() => StaticVars.userId == User);
+        Raise(typeof(SupersonicEvents), "onOfferwallInitSuccessEvent", null); // the offerwall's init, after the sign-in
+        for (int i = 0; i < 400 && Pending() > 0; i++) System.Threading.Thread.Sleep(5); // fetched, no frame passing
+        Until(() => Logged("ServerConnectivity /credits <-"));
+        Assert.Equal(0, EngineHost.SceneIndex);
+        Wait(6);
+        Until(() => Find("GameOver") != null, 6);
+        Assert.Equal(53, Coins);
+
+        // Credits earned while the offerwall is open come with its closing; the game-over screen comes
+        // back with small credits (up to 50).
+        foreach (int credit in new[] { 30, 60 })
+        {
+            int before = Coins;
+            Server("/offerwall/credit?user=" + User + "&amount=" + credit);
+            Click("OfferwallButton");
+            Until(() => Coins == before + credit);
+            Wait(0.1f);
+            Assert.Equal(Coins.ToString(), Get<Text>("Coins").text);
+            Assert.Equal(credit <= 50, Find("GameOver") != null);
+        }
+    }
+
+    [Fact]
+    public void ShopBrowseBuyAndPlayWithOwnedSkins()
+    {
+        SignedInGame();
+        Click("ShopButton");
+        Browse(-1);
+        Assert.Equal("mr gorila", Get<Text>("MonkeyName").text);
+        Assert.Equal("$0.99", Get<Text>("Price").text);
+        Click("SelectButton");
+        Wait(0.2f);
+        Assert.True(Logged("SmartIAP: purchase " + Sku + "mrgorila not paid"));
+        Assert.False(StaticVars.playerSkins[Skin.mrgorila]);
+
+        Raise(typeof(SmartIAPAgent), "OnPurchaseCompleted", new SmartIAPReceipt { sku = Sku + "mrgorila" });
+        Assert.True(StaticVars.playerSkins[Skin.mrgorila]);
+        Assert.Contains("mrgorila:1", ObscuredPrefs.GetString("playerSkins"));
+        Assert.Null(Find("Price"));
+        Until(() => ServerState().Contains("mrgorila:1"));
+        Click("SelectButton");
+        Wait(1.5f);
+        Assert.Equal(1, EngineHost.SceneIndex);
+        Assert.Equal(Skin.mrgorila, StaticVars.skin);
+        Assert.Equal("mrgorila", ObscuredPrefs.GetString("skin"));
+
+        Click("ShopButton");
+        Browse(1);
+        Assert.Equal("random", Get<Text>("MonkeyName").text);
+        UnityEngine.Random.InitState(1);
+        Click("SelectButton");
+        Wait(1.5f);
+        Assert.Equal(1, EngineHost.SceneIndex);
+        Assert.Equal(Skin.mrmonkey, StaticVars.skin);
+    }
+
+    [Fact]
+    public void MysteryBoxSellsARandomSkinForTwoHundredCoins()
+    {
+        ObscuredPrefs.SetInt("coin", 199);
+        SignedInGame();
+        Click("MysteryButton");
+        Click("OpenBox");
+        Assert.Equal(199, Coins);
+        Assert.Equal("", Get<Text>("MysteryName").text);
+        Assert.Equal(1, StaticVars.playerSkins.Count(s => s.Value));
+
+        ScoreScript.coin += 1;
+        Click("OpenBox");
+        Skin won = StaticVars.playerSkins.Single(s => s.Value && s.Key != Skin.mrmonkey).Key;
+        Assert.Equal(0, Coins);
+        Assert.Equal(0, (int)ObscuredPrefs.GetInt("coin"));
+        Assert.Contains(won + ":1", ObscuredPrefs.GetString("playerSkins"));
+        Assert.Equal(StaticVars.MonkeyName(won.ToString()), Get<Text>("MysteryName").text);
+        Until(() => ServerState().Contains(won + ":1"));
+        Click("UseButton");
+        Wait(1.5f);
+        Assert.Equal(won, StaticVars.skin);
+        Assert.Equal(won.ToString(), ObscuredPrefs.GetString("skin"));
+        Assert.Null(Find("Mystery"));
+    }
+
+    [Fact]
+    public void SignInMergesBestAndSkinsWithTheServerAndNewBestsAreSent()
+    {
+        Server("/sync?user=" + User + "&skins=alien:1"); // the player's other device
+        ObscuredPrefs.SetString("playerSkins", "mrmonkey:1,zombie:1");
+        ToGame();
+        Click("SignInButton");
+        Until(() => Logged("ServerConnectivity /sync <-"));
+        Assert.True(StaticVars.playerSkins[Skin.alien]);
+        Assert.Contains("alien:1", ObscuredPrefs.GetString("playerSkins"));
+        Assert.Contains("zombie:1", ServerState());
+
+        JumpTo(1);
+        Die();
+        Until(() => ServerState().Contains("best=1"));
+
+        Server("/score?user=" + User + "&best=9");
+        Start();
+        Wait(5);
+        Until(() => ScoreScript.best == 9);
+        Wait(0.1f);
+        Assert.Equal("9", Get<Text>("Best").text);
+    }
+
+    [Fact]
+    public void StoreReportOfOwnedItemsUnlocksSkinsAndRemovesAds()
+    {
+        SignedInGame();
+        Click("SettingsButton");
+        Raise(typeof(SmartIAPAgent), "OnOwnedItemReported", Sku + "alien");
+        Raise(typeof(SmartIAPAgent), "OnOwnedItemReported", Sku + "removeads");
+        Assert.True(StaticVars.playerSkins[Skin.alien]);
+        Assert.False(Get<Button>("NoAdsButton").interactable);
+        Assert.True(ObscuredPrefs.GetBool("removeads"));
+        Wait(9);
+        Assert.DoesNotContain("alien", ObscuredPrefs.GetString("playerSkins"));
+        Wait(1.1f);
+        Assert.Contains("alien:1", ObscuredPrefs.GetString("playerSkins"));
+        Until(() => ServerState().Contains("alien:1"));
+    }
+
+    [Fact]
+    public void CoinRewardPaysEachCoinsShareThenTheRemainder()
+    {
+        ToGame();
+        ScoreScript.instance.OfferWallReward(53);
+        Wait(2);
+        Until(() => Coins > 0);
+        Assert.True(Coins < 50 && Coins % 5 == 0, "each coin pays 5 of 53: " + Coins);
+        Until(() => Find("GameOver") != null);
+        Assert.Equal(53, Coins);
+        Find("GameOver").SetActive(false);
+        ScoreScript.instance.OfferWallReward(7); // less than one a coin: all of it at the end
+        Wait(3);
+        Until(() => Find("GameOver") != null);
+        Assert.Equal(60, Coins);
+    }
+
+    [Fact]
+    public void RestoredItemsComeOutWholeAndOwnedSkinsSurviveANewStart()
+    {
+        // An old save: a skin that no longer exists, a broken entry, one not owned.
+        ObscuredPrefs.SetString("playerSkins", "zombie:1,yeti:1,broken,alien:0");
+        ToGame();
+        Assert.True(StaticVars.playerSkins[Skin.zombie]);
+        Assert.False(StaticVars.playerSkins[Skin.alien]);
+        Click("SettingsButton");
+        Raise(typeof(SmartIAPAgent), "OnItemAlreadyOwned", Sku + "removeads");
+        Assert.False(Get<Button>("NoAdsButton").interactable);
+        Click("CloseButton");
+        Click("ShopButton");
+        Raise(typeof(SmartIAPAgent), "OnItemAlreadyOwned", Sku + "captainjack");
+        var before = StaticVars.playerSkins.ToDictionary(s => s.Key, s => (bool)s.Value);
+        Assert.True(before[Skin.captainjack]);
+
+        Start();
+        Assert.Equal(before, StaticVars.playerSkins.ToDictionary(s => s.Key, s => (bool)s.Value));
+        Assert.True(VideoAdsManager.Instance.removeAds);
+    }
+}
