@@ -99,7 +99,8 @@ public static class Program
             Text t = g.GetComponent<Text>();
             if (t != null && t.enabled && !string.IsNullOrEmpty(t.text)) Console.WriteLine("  text " + g.name + ": " + t.text.Replace("\n", " "));
             Button b = g.GetComponent<Button>();
-            if (b != null && b.enabled) Console.WriteLine("  button " + g.name + (b.interactable ? "" : " (disabled)"));
+            Image look = g.GetComponent<Image>();
+            if (b != null && b.enabled && (look == null || look.enabled)) Console.WriteLine("  button " + g.name + (b.interactable ? "" : " (disabled)"));
         }
     }
 }
