@@ -18,9 +18,22 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f, pitch = 1f;
-        public bool loop, playOnAwake, mute;
-        bool started;
+        public bool playOnAwake, mute;
+        bool started, looping;
         float startTime;
+
+        // Looping turned off mid-play lets the current round of the clip finish, as the engine does.
+        public bool loop
+        {
+            get { return looping; }
+            set
+            {
+                float now = Time.realtimeSinceStartup;
+                if (looping && !value && started && clip != null && clip.length > 0 && now > startTime)
+                    startTime += (float)System.Math.Floor((now - startTime) / clip.length) * clip.length;
+                looping = value;
+            }
+        }
 
         public void Play() { PlayDelayed(0f); }
         public void PlayDelayed(float delay) { started = true; startTime = Time.realtimeSinceStartup + delay; }

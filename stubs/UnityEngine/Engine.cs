@@ -199,9 +199,9 @@ namespace UnityEngine
             foreach (GameObject g in objects.ToArray())
                 if (!g.destroyed && g.transform.parent == null) RefreshTree(g);
             if (pendingOp != null) { pendingOp.isDone = true; pendingOp = null; }
-            if (!boot)
+            if (!boot) // as in the engine, disabled scripts on active objects get it too
                 foreach (Component c in components.ToArray())
-                    if (c is MonoBehaviour && c.live && !c.destroyed) CallMethod(c, "OnLevelWasLoaded", index, true);
+                    if (c is MonoBehaviour && !c.destroyed && c.go.activeInHierarchy) CallMethod(c, "OnLevelWasLoaded", index, true);
         }
 
         // ---- reflection calls ----
