@@ -25,37 +25,27 @@ public class GameButtons : MonoBehaviour {
 		StaticVars.gameStarted = false;
 		menu.SetActive(true);
 		tutorialUI.SetActive(StaticVars.tutorial);
-		Listen(shop, delegate { SceneManager.LoadScene(2); });
-		Listen(settings, delegate { configScreen.SetActive(true); });
-		Listen(mystery, delegate {
+		UIRippleEffect.Listen(shop, au, delegate { SceneManager.LoadScene(2); });
+		UIRippleEffect.Listen(settings, au, delegate { configScreen.SetActive(true); });
+		UIRippleEffect.Listen(mystery, au, delegate {
 			mysteryScreen.SetActive(true);
 			mysteryBox.SetActive(true);
 			MusicScript.Mute();
 		});
-		Listen(skip, delegate {
+		UIRippleEffect.Listen(skip, au, delegate {
 			StaticVars.tutorial = false;
 			ObscuredPrefs.SetBool("tutorial", false);
 			ObscuredPrefs.Save();
 			// A fresh scene drops the tutorial's fixed obstacles and any tap-now freeze.
 			SceneManager.LoadScene(1);
 		});
-		Listen(signIn, delegate { GooglePlayManager.Auth(true); });
-		Listen(leaderboard, delegate { GooglePlayManager.ShowLeaderBoard(); });
-		Listen(achievements, delegate { GooglePlayManager.ShowAchievements(); });
+		UIRippleEffect.Listen(signIn, au, delegate { GooglePlayManager.Auth(true); });
+		UIRippleEffect.Listen(leaderboard, au, delegate { GooglePlayManager.ShowLeaderBoard(); });
+		UIRippleEffect.Listen(achievements, au, delegate { GooglePlayManager.ShowAchievements(); });
 		if (GooglePlayManager.instance.auth && GoogleGPGS.Instance().IsUserLoggedIn())
 			ShowSocialButtons();
 		else
 			HideSocialButtons();
-	}
-
-	void Listen(Button b, UnityEngine.Events.UnityAction action) {
-		b.onClick.AddListener(delegate {
-			if (!UIRippleEffect.Instance.ended) {
-				au.Play();
-				UIRippleEffect.Instance.AddTransition(b);
-			} else
-				action();
-		});
 	}
 
 	void Update() {

@@ -26,33 +26,23 @@ public class GameOverScreen : MonoBehaviour {
 	void Awake() {
 		instance = this;
 		VideoAdsManager.Instance.gameOverScreen = gameObject;
-		Listen(continueButton, delegate {
+		UIRippleEffect.Listen(continueButton, au, delegate {
 			VideoAdsManager.Instance.forCoins = false;
 			VideoAdsManager.ShowAd();
 		});
-		Listen(coinsButton, delegate {
+		UIRippleEffect.Listen(coinsButton, au, delegate {
 			VideoAdsManager.Instance.forCoins = true;
 			VideoAdsManager.ShowAd();
 		});
-		Listen(offerwallButton, delegate { VideoAdsManager.Instance.ShowOfferWall(); });
-		Listen(shareButton, delegate { FindObjectOfType<GeneralSharing>().Share(); });
-		Listen(retryButton, delegate { SceneManager.LoadScene(1); });
-		Listen(notifyYes, delegate {
+		UIRippleEffect.Listen(offerwallButton, au, delegate { VideoAdsManager.Instance.ShowOfferWall(); });
+		UIRippleEffect.Listen(shareButton, au, delegate { FindObjectOfType<GeneralSharing>().Share(); });
+		UIRippleEffect.Listen(retryButton, au, delegate { SceneManager.LoadScene(1); });
+		UIRippleEffect.Listen(notifyYes, au, delegate {
 			NotificationManager.instance.AuthNotifications();
 			Notify(1);
 		});
-		Listen(notifyNo, delegate { Notify(0); });
+		UIRippleEffect.Listen(notifyNo, au, delegate { Notify(0); });
 		gameObject.SetActive(false);
-	}
-
-	void Listen(Button b, UnityEngine.Events.UnityAction action) {
-		b.onClick.AddListener(delegate {
-			if (!UIRippleEffect.Instance.ended) {
-				au.Play();
-				UIRippleEffect.Instance.AddTransition(b);
-			} else
-				action();
-		});
 	}
 
 	void OnEnable() {

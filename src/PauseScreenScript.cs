@@ -20,13 +20,7 @@ public class PauseScreenScript : MonoBehaviour {
 		Instance = this;
 		StaticVars.paused = false;
 		panel.SetActive(false);
-		resume.onClick.AddListener(delegate {
-			if (!UIRippleEffect.Instance.ended) {
-				au.Play();
-				UIRippleEffect.Instance.AddTransition(resume);
-			} else
-				Resume();
-		});
+		UIRippleEffect.Listen(resume, au, Resume);
 	}
 
 	public void Pause() {

@@ -14,13 +14,7 @@ public class ShopButtons : MonoBehaviour {
 	AudioSource au;
 
 	void Awake() {
-		back.onClick.AddListener(delegate {
-			if (!UIRippleEffect.Instance.ended) {
-				au.Play();
-				UIRippleEffect.Instance.AddTransition(back);
-			} else
-				SceneManager.LoadScene(1);
-		});
+		UIRippleEffect.Listen(back, au, delegate { SceneManager.LoadScene(1); });
 	}
 
 	public int CheckSkinCount() {

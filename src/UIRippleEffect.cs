@@ -23,6 +23,18 @@ public class UIRippleEffect : MonoBehaviour {
 			ripple.gameObject.SetActive(false);
 	}
 
+	// The listener the screens' buttons get, as ConfigScreen's: the first click plays the click sound
+	// and the ripple, whose end clicks again with ended set, which runs the action.
+	public static void Listen(Button b, AudioSource au, UnityEngine.Events.UnityAction action) {
+		b.onClick.AddListener(delegate {
+			if (!Instance.ended) {
+				au.Play();
+				Instance.AddTransition(b);
+			} else
+				action();
+		});
+	}
+
 	public void AddTransition(Button b) {
 		if (playing)
 			return;
