@@ -298,6 +298,10 @@ public class RunTests : Play
         Assert.Equal(6, ring.obs7.scaleSpeed);
         ring.canPass = false;
         Assert.Equal(3, ring.obs7.scaleSpeed);
+        // Recycled as an animated obstacle, the slot drives that variant from its own base speed.
+        do ring.MoveAndChange(); while (ring.ani == null);
+        ring.canPass = true;
+        Assert.Equal(2, ring.ani.speed);
     }
 
     [Fact]
