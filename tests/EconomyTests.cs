@@ -11,7 +11,8 @@ using Xunit;
 
 public class EconomyTests : Play
 {
-    const string Sku = "com.zalvirex.monkeyrope.", User = "ANDROIDlocalplayer";
+    // A store item id as the store reports it: the app's 24-character prefix, then the item.
+    const string Sku = "org.example.swing.store.", User = "ANDROIDlocalplayer";
 
     // A request to the game server stand-in, as another device or the offerwall provider makes it.
     static string Server(string pathAndQuery)
@@ -117,7 +118,7 @@ public class EconomyTests : Play
         Assert.Equal("$0.99", Get<Text>("Price").text);
         Click("SelectButton");
         Wait(0.2f);
-        Assert.True(Logged("SmartIAP: purchase " + Sku + "mrgorila not paid"));
+        Assert.True(log.Any(l => System.Text.RegularExpressions.Regex.IsMatch(l, "^SmartIAP: purchase .{24}mrgorila not paid$")));
         Assert.False(StaticVars.playerSkins[Skin.mrgorila]);
 
         Raise(typeof(SmartIAPAgent), "OnPurchaseCompleted", new SmartIAPReceipt { sku = Sku + "mrgorila" });

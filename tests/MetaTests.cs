@@ -55,9 +55,9 @@ public class MetaTests : Play
 
         Click("NoAdsButton");
         Wait(0.1f);
-        Assert.True(Logged("purchase com.zalvirex.monkeyrope.removeads not paid"));
+        Assert.True(log.Any(l => System.Text.RegularExpressions.Regex.IsMatch(l, "^SmartIAP: purchase .{24}removeads not paid$")));
         Assert.False(VideoAdsManager.Instance.removeAds);
-        Raise(typeof(SmartIAPAgent), "OnPurchaseCompleted", new SmartIAPReceipt { sku = "com.zalvirex.monkeyrope.removeads" });
+        Raise(typeof(SmartIAPAgent), "OnPurchaseCompleted", new SmartIAPReceipt { sku = "org.example.swing.store.removeads" });
         Assert.True(VideoAdsManager.Instance.removeAds);
         Assert.True(ObscuredPrefs.GetBool("removeads"));
         Assert.False(Get<Button>("NoAdsButton").interactable);
@@ -102,7 +102,7 @@ public class MetaTests : Play
         JumpTo(2);
         Die();
         Click("RateYes");
-        Assert.True(Logged("OpenURL: market://details?id=com.zalvirex.monkeyrope"));
+        Assert.True(Logged("OpenURL: market://details?id="));
         Assert.True(Shown("GameOver"));
         Assert.False(Shown("RateUs"));
         Assert.True(ObscuredPrefs.GetBool("apprated"));

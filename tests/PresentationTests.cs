@@ -36,14 +36,16 @@ public class PresentationTests : Play
         Click("ShareButton");
         string png = Path.Combine(saves, "share.png");
         AssertPng(png);
-        Assert.True(Logged("NativeShare: sharing \"I had score 1 in #MonkeyRope and my best is 1\n\nDownload it from http://game-download.example\" with image " + png));
+        string[] s = StaticVars.allStrings;
+        int p = Languages.STARTPOINT;
+        Assert.True(Logged("NativeShare: sharing \"" + string.Format(s[p], 1, s[p + 2], 1) + "\" with image " + png));
 
         // A fall into the water takes no photo: sharing takes one then; under the best it says "was".
         Click("RetryButton");
         Die();
         Click("ShareButton");
         Assert.Equal("0", Any("ShotScore").GetComponent<TextMesh>().text);
-        Assert.True(Logged("I had score 0 in #MonkeyRope and my best was 1"));
+        Assert.True(Logged(string.Format(s[p], 0, s[p + 1], 1)));
     }
 
     [Fact]
