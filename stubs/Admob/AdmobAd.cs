@@ -53,16 +53,7 @@ public class AdmobAdAgent
 	public static event Action<string> OnFailedToReceiveAd, OnFailedToReceiveAdInterstitial;
 	public static event Action OnReceiveAdInterstitial, OnPresentScreenInterstitial, OnDismissScreenInterstitial, OnLeaveApplicationInterstitial;
 
-	// The first listener object is kept across scene loads; any later duplicate is destroyed.
-	public static void RetainGameObject(ref bool instanceFound, GameObject listener)
-	{
-		if (instanceFound) {
-			UnityEngine.Object.Destroy(listener);
-			return;
-		}
-		instanceFound = true;
-		UnityEngine.Object.DontDestroyOnLoad(listener);
-	}
+	public static void RetainGameObject(ref bool instanceFound, GameObject listener) { SdkDispatcher.Retain(ref instanceFound, listener); }
 
 	internal static void RaiseReceiveAdInterstitial() { if (OnReceiveAdInterstitial != null) OnReceiveAdInterstitial(); }
 	internal static void RaisePresentScreenInterstitial() { if (OnPresentScreenInterstitial != null) OnPresentScreenInterstitial(); }

@@ -43,16 +43,7 @@ public class ChartboostAdAgent
 	public static event Action<string> OnReceiveAdInterstitial, OnDismissScreenInterstitial;
 	public static event Action<string, string> OnFailedToReceiveAdInterstitial;
 
-	// The first listener object is kept across scene loads; any later duplicate is destroyed.
-	public static void RetainGameObject(ref bool instanceFound, GameObject listener)
-	{
-		if (instanceFound) {
-			UnityEngine.Object.Destroy(listener);
-			return;
-		}
-		instanceFound = true;
-		UnityEngine.Object.DontDestroyOnLoad(listener);
-	}
+	public static void RetainGameObject(ref bool instanceFound, GameObject listener) { SdkDispatcher.Retain(ref instanceFound, listener); }
 
 	internal static void RaiseReceiveAdInterstitial(string location) { if (OnReceiveAdInterstitial != null) OnReceiveAdInterstitial(location); }
 	internal static void RaiseDismissScreenInterstitial(string location) { if (OnDismissScreenInterstitial != null) OnDismissScreenInterstitial(location); }

@@ -181,16 +181,7 @@ public class GoogleGPGSAgent
 	// The listener logs each callback when debug mode is on.
 	public static void RetrieveDebugMode(ref bool debug) { debug = true; }
 
-	// The first listener object is kept across scene loads; any later duplicate is destroyed.
-	public static void RetainGameObject(ref bool instanceFound, GameObject listener, string listenerName)
-	{
-		if (instanceFound) {
-			UnityEngine.Object.Destroy(listener);
-			return;
-		}
-		instanceFound = true;
-		UnityEngine.Object.DontDestroyOnLoad(listener);
-	}
+	public static void RetainGameObject(ref bool instanceFound, GameObject listener, string listenerName) { SdkDispatcher.Retain(ref instanceFound, listener); }
 
 	// Raised by GoogleGPGS on a later frame; the subscribers of that moment hear it.
 	internal static void RaiseInitializationCompleted() { if (OnInitializationCompleted != null) OnInitializationCompleted(); }

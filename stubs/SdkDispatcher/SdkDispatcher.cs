@@ -23,6 +23,18 @@ internal class SdkDispatcher : MonoBehaviour
 		queue.Add(new KeyValuePair<int, Action>(Time.frameCount, action));
 	}
 
+	// The SDKs' RetainGameObject: the first listener object is kept across scene loads; any later
+	// duplicate is destroyed.
+	internal static void Retain(ref bool instanceFound, GameObject listener)
+	{
+		if (instanceFound) {
+			Destroy(listener);
+			return;
+		}
+		instanceFound = true;
+		DontDestroyOnLoad(listener);
+	}
+
 	void Update()
 	{
 		// Only actions queued before this frame run; those they queue wait for the next frame.

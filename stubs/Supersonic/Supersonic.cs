@@ -23,9 +23,6 @@ public class SupersonicPlacement
 		this.rewardAmount = rewardAmount;
 	}
 
-	public string getPlacementName() { return placementName; }
-	public string getRewardName() { return rewardName; }
-	public int getRewardAmount() { return rewardAmount; }
 	public override string ToString() { return placementName + " : " + rewardName + " : " + rewardAmount; }
 }
 

@@ -114,7 +114,6 @@ namespace UnityEngine
     {
         static int level = 2;
         public static void SetQualityLevel(int index) { level = index; }
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges) { level = index; }
         public static int GetQualityLevel() { return level; }
     }
 

@@ -18,7 +18,7 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f, pitch = 1f;
-        public bool playOnAwake, mute;
+        public bool playOnAwake;
         bool started, looping;
         float startTime;
 

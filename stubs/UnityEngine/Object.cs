@@ -80,7 +80,6 @@ namespace UnityEngine
         public bool IsInvoking() { return EngineHost.IsInvoking(this, null); }
         public bool IsInvoking(string method) { return EngineHost.IsInvoking(this, method); }
         public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartCoroutine(this, routine); }
-        public void StopAllCoroutines() { EngineHost.StopCoroutines(this); }
     }
 
     public sealed class GameObject : Object
