@@ -120,12 +120,9 @@ public class ServerConnectivity : MonoBehaviour {
 			return;
 		}
 		bool changed = false;
-		foreach(string entry in reply["skins"].Split(',')){
-			string[] kv = entry.Split(':');
-			Skin s;
-			if(kv.Length == 2 && kv[1].Trim() == "1" && System.Enum.TryParse(kv[0].Trim(), out s)
-				&& !(StaticVars.playerSkins.ContainsKey(s) && (bool)StaticVars.playerSkins[s])){
-				StaticVars.playerSkins[s] = true;
+		foreach(KeyValuePair<Skin,ObscuredBool> s in (Dictionary<Skin,ObscuredBool>)SerialDictionary.Deserialize(reply["skins"])){
+			if(s.Value && !StaticVars.playerSkins[s.Key]){
+				StaticVars.playerSkins[s.Key] = true;
 				changed = true;
 			}
 		}
