@@ -33,23 +33,11 @@ public class EconomyTests : Play
         Assert.True(done());
     }
 
-    // An SDK callback, raised as the native plugin would.
-    static void Raise(Type sdk, string ev, object arg)
-    {
-        ((Delegate)sdk.GetField(ev, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).DynamicInvoke(arg == null ? new object[0] : new[] { arg });
-    }
-
     void SignedInGame()
     {
         PlayerPrefs.SetInt("playauth", 1);
         ToGame();
         Until(() => Logged("ServerConnectivity /sync <-"));
-    }
-
-    static void Die()
-    {
-        EngineHost.Collide(Find("Player"), Find("Water"));
-        Wait(3);
     }
 
     // Drags the shop's scroll view so that the row moves by dx places.
@@ -86,7 +74,7 @@ public class EconomyTests : Play
         ObscuredPrefs.SetBool("tutorial", false);
         Start();
         Until(() => StaticVars.userId == User);
-        Raise(typeof(SupersonicEvents), "onOfferwallInitSuccessEvent", null); // the offerwall's init, after the sign-in
+        Raise(typeof(SupersonicEvents), "onOfferwallInitSuccessEvent"); // the offerwall's init, after the sign-in
         for (int i = 0; i < 400 && Pending() > 0; i++) System.Threading.Thread.Sleep(5); // fetched, no frame passing
         Until(() => Logged("ServerConnectivity /credits <-"));
         Assert.Equal(0, EngineHost.SceneIndex);

@@ -15,12 +15,6 @@ public class MetaTests : Play
     int Count(string part) { lock (log) return log.Count(l => l.Contains(part)); }
     static int Steps(string id) { return AchievementsManager.instance.achievements[id]; }
 
-    // Raises a stand-in SDK's event as the native side would.
-    static void Raise(Type t, string ev, params object[] args)
-    {
-        ((Delegate)t.GetField(ev, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).DynamicInvoke(args);
-    }
-
     // What the games service already holds (from another device): achievement steps or unlocks, board scores.
     static object Service(string field) { return typeof(GoogleGPGS).GetProperty(field, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null); }
     static void Held(string id, int steps, long unlocked = 0)
@@ -28,15 +22,12 @@ public class MetaTests : Play
         ((Dictionary<string, GoogleAchievementInfo>)Service("Achievements"))[id] = new GoogleAchievementInfo { achievementId = id, currentSteps = steps, lastUpdatedTimestamp = unlocked };
     }
 
-    // The reward coins fly in a random way: a fixed draw keeps their time short and the same.
     // A game over with a due gift: the reward coins fly to the counter, then a screen follows.
     void Gift()
     {
         Die();
         for (int i = 0; i < 1200 && !Shown("Notifications") && !Shown("GameOver"); i++) EngineHost.Frame();
     }
-
-    void Die() { EngineHost.Collide(Find("Player"), Find("Water")); Wait(3); }
 
     [Fact]
     public void SettingsKeepVolumesToggleNotificationsBuyNoAdsAndSwitchLanguage()

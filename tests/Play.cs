@@ -92,6 +92,15 @@ public abstract class Play : IDisposable
 
     protected static void Tap() { EngineHost.Tap(); EngineHost.Frame(); }
 
+    // The monkey falls into the water; the game over follows.
+    protected static void Die() { EngineHost.Collide(Find("Player"), Find("Water")); Wait(3); }
+
+    // A stand-in SDK's event, raised as the native side would (only test code raises a paid purchase).
+    protected static void Raise(Type sdk, string ev, params object[] args)
+    {
+        ((Delegate)sdk.GetField(ev, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).DynamicInvoke(args);
+    }
+
     // Past the splash, into the game scene, with the monkey hanging at the bottom of the first rope.
     protected void ToGame(bool tutorial = false)
     {

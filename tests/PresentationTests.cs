@@ -16,7 +16,6 @@ public class PresentationTests : Play
     static object Field(object o, string name) { return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o); }
     static float Mixer() { float v; ((AudioMixer)Field(UnityEngine.Object.FindObjectOfType<MusicScript>(), "mixer")).GetFloat("soundVolume", out v); return v; }
     static GameObject Any(string name) { return EngineHost.Objects().First(g => g.name == name); }
-    static void Die() { EngineHost.Collide(Find("Player"), Find("Water")); Wait(3); }
     static void AssertPng(string file) { Assert.Equal(new byte[] { 0x89, 0x50, 0x4E, 0x47 }, File.ReadAllBytes(file).Take(4)); }
 
     [Fact]
