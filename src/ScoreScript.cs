@@ -1,6 +1,7 @@
 /*
  * The game scene's counters. Coins and best are read from the save once per run of the app, after
- * the loader, and then kept in memory across scene loads; the score starts at 0 in every scene.
+ * the loader, and then kept in memory across scene loads (a higher best merged into the save
+ * meanwhile is taken up); the score starts at 0 in every scene. Coins are saved when the app leaves.
  * GameOver saves and reports the run, then shows one screen: an interstitial (whose closing shows
  * the game-over screen), a due gift, the rate-us screen on a new best, or the game-over screen.
  */
@@ -31,6 +32,7 @@ public class ScoreScript : MonoBehaviour {
 			coin = ObscuredPrefs.GetInt("coin");
 			best = ObscuredPrefs.GetInt("best");
 		}
+		if (ObscuredPrefs.GetInt("best") > best) best = ObscuredPrefs.GetInt("best");
 		bestText.text = best.ToString();
 	}
 
@@ -42,6 +44,20 @@ public class ScoreScript : MonoBehaviour {
 			StaticVars.googleAdTimestamp += Time.deltaTime;
 			StaticVars.adTimestamp += Time.deltaTime;
 		}
+	}
+
+	// Coins paid outside a game over (rewarded video, offerwall, gift) are kept when the app leaves.
+	void OnApplicationPause(bool paused) {
+		if (paused) SaveCoins();
+	}
+
+	void OnApplicationQuit() {
+		SaveCoins();
+	}
+
+	void SaveCoins() {
+		ObscuredPrefs.SetInt("coin", coin);
+		ObscuredPrefs.Save();
 	}
 
 	public void SetBest(int b) {

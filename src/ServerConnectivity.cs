@@ -60,6 +60,9 @@ public class ServerConnectivity : MonoBehaviour {
 	}
 
 	public void GetOfferWallReward(){
+		if(string.IsNullOrEmpty(StaticVars.userId) && ObscuredPrefs.HasKey("userid")){
+			StaticVars.userId = ObscuredPrefs.GetString("userid");
+		}
 		if(string.IsNullOrEmpty(StaticVars.userId)){
 			Debug.Log("ServerConnectivity: no user for offerwall credits");
 			VideoAdsManager.Instance.GetOfferwallCreditsFailEvent();

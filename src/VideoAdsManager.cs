@@ -221,7 +221,11 @@ public class VideoAdsManager : MonoBehaviour
 					}
 				}
 				if (ScoreScript.instance != null) {
-					ScoreScript.coin = ScoreScript.coin + adReward;
+					if (adReward <= 50) {
+						ScoreScript.coin = ScoreScript.coin + adReward;
+					} else {
+						ScoreScript.instance.OfferWallReward (adReward);
+					}
 				} else {
 					if (ObscuredPrefs.HasKey ("coin")) {
 						var coinNum = ObscuredPrefs.GetInt ("coin");

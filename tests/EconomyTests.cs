@@ -63,18 +63,23 @@ public class EconomyTests : Play
         Wait(0.1f);
         Assert.InRange(Coins, 70, 89);
         Assert.Equal(Coins.ToString(), Get<Text>("Coins").text);
+        int coins = Coins;
+        EngineHost.ApplicationPause(true); // the player leaves from the game-over screen
+        Start();
+        Wait(5);
+        Assert.Equal(coins, Coins);
     }
 
     [Fact]
     public void OfferwallCreditsFromTheServerBecomeCoins()
     {
-        // Credits that arrive during the splash wait for the game scene and its coin animation.
+        // Credits fetched at the offerwall's init, for the saved player before any sign-in, arrive
+        // during the splash and wait for the game scene and its coin animation.
         Server("/offerwall/credit?user=" + User + "&amount=53");
-        PlayerPrefs.SetInt("playauth", 1);
+        ObscuredPrefs.SetString("userid", User);
         ObscuredPrefs.SetBool("tutorial", false);
         Start();
-        Until(() => StaticVars.userId == User);
-        Raise(typeof(SupersonicEvents), "onOfferwallInitSuccessEvent"); // the offerwall's init, after the sign-in
+        EngineHost.Frames(3); // the offerwall's init
         for (int i = 0; i < 400 && Pending() > 0; i++) System.Threading.Thread.Sleep(5); // fetched, no frame passing
         Until(() => Logged("ServerConnectivity /credits <-"));
         Assert.Equal(0, EngineHost.SceneIndex);
@@ -82,17 +87,17 @@ public class EconomyTests : Play
         Until(() => Find("GameOver") != null, 6);
         Assert.Equal(53, Coins);
 
-        // Credits earned while the offerwall is open come with its closing; the game-over screen comes
-        // back with small credits (up to 50).
+        // Credits earned while the offerwall is open come with its closing and the game-over screen
+        // comes back: small credits (up to 50) at once, larger ones through the coin animation.
         foreach (int credit in new[] { 30, 60 })
         {
             int before = Coins;
             Server("/offerwall/credit?user=" + User + "&amount=" + credit);
             Click("OfferwallButton");
-            Until(() => Coins == before + credit);
+            Until(() => Coins == before + credit && Find("GameOver") != null, 6);
             Wait(0.1f);
+            Assert.Equal(before + credit, Coins);
             Assert.Equal(Coins.ToString(), Get<Text>("Coins").text);
-            Assert.Equal(credit <= 50, Find("GameOver") != null);
         }
     }
 
@@ -172,12 +177,18 @@ public class EconomyTests : Play
         Die();
         Until(() => ServerState().Contains("best=1"));
 
-        Server("/score?user=" + User + "&best=9");
+        // A higher best merged in while the shop is open is the game scene's best when it comes back.
         Start();
         Wait(5);
-        Until(() => ScoreScript.best == 9);
+        Click("ShopButton");
+        Server("/score?user=" + User + "&best=9");
+        ServerConnectivity.instance.SendAndGet();
+        Until(() => ObscuredPrefs.GetInt("best") == 9);
+        Click("Back");
         Wait(0.1f);
         Assert.Equal("9", Get<Text>("Best").text);
+        Die();
+        Assert.Equal(9, ObscuredPrefs.GetInt("best"));
     }
 
     [Fact]

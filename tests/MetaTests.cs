@@ -196,6 +196,7 @@ public class MetaTests : Play
         Assert.Equal(1, PlayerPrefs.GetInt("notify"));
 
         EngineHost.ApplicationPause(true);
+        Assert.Equal((int)ScoreScript.coin, ObscuredPrefs.GetInt("coin")); // the gift is kept on leaving
         Assert.True(Logged("cancelled"));
         Assert.Equal(new[] { 0, 1, 2, 3 }, NativeNotification.Scheduled.Select(n => n.id).OrderBy(i => i));
         Assert.InRange(NativeNotification.Scheduled.First(n => n.id == 0).seconds, 17900u, 18000u);
