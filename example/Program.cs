@@ -17,7 +17,7 @@ public static class Program
         EngineHost.Boot();
         TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
         string line;
-        while ((line = input.ReadLine()) != null)
+        while (!EngineHost.HasQuit && (line = input.ReadLine()) != null)
         {
             line = line.Trim();
             if (line.Length == 0 || line.StartsWith("#")) continue;
@@ -25,7 +25,7 @@ public static class Program
             try { Run(line.Split(' ', StringSplitOptions.RemoveEmptyEntries)); }
             catch (Exception e) { Console.WriteLine("error: " + e.Message); }
         }
-        EngineHost.ApplicationQuit();
+        if (!EngineHost.HasQuit) EngineHost.ApplicationQuit();
         Scenes.StopServer();
         return 0;
     }

@@ -181,10 +181,12 @@ public static partial class Scenes
         T(14, "TutorialLabel", tutorial.transform); T(16, "SkipLabel", skip.transform); T(15, "TapNowLabel", tapNow.transform);
 
         GameObject pause = Obj("Pause", c), panel = Obj("PausePanel", pause.transform);
-        Add<PauseScreenScript>(pause, "panel", panel, "resume", Btn("ResumeButton", panel.transform), "au", click);
-        T(4, "PauseRetryLabel", panel.transform);
+        Button pauseRetry = Btn("PauseRetryButton", panel.transform);
+        Add<PauseScreenScript>(pause, "panel", panel, "resume", Btn("ResumeButton", panel.transform), "retry", pauseRetry, "au", click);
+        T(4, "PauseRetryLabel", pauseRetry.transform);
         GameObject exit = Obj("ExitPrompt", c, false);
-        T(11, "ExitQuestion", exit.transform); T(12, "ExitYes", exit.transform); T(13, "ExitNo", exit.transform);
+        Button exitYes = Btn("ExitYes", exit.transform), exitNo = Btn("ExitNo", exit.transform);
+        T(11, "ExitQuestion", exit.transform); T(12, "ExitYesLabel", exitYes.transform); T(13, "ExitNoLabel", exitNo.transform);
 
         GameObject over = Obj("GameOver", c);
         GameObject notifications = Obj("Notifications", c, false);
@@ -246,7 +248,7 @@ public static partial class Scenes
 
         Add<GameButtons>(Obj("Buttons", c), "menu", menu, "tutorialUI", tutorial, "configScreen", config, "mysteryScreen", mysteryScreen,
             "mysteryBox", box, "shop", shop, "settings", settings, "mystery", mystery, "skip", skip, "signIn", signIn,
-            "leaderboard", board, "achievements", achievements, "au", click);
+            "leaderboard", board, "achievements", achievements, "exitPrompt", exit, "exitYes", exitYes, "exitNo", exitNo, "au", click);
         Add<LanguageManager>(Obj("Language", c), "allText", texts);
         Add<UIRippleEffect>(Obj("Ripple", c), "ripple", Obj("RippleImage", c).AddComponent<Image>());
     }

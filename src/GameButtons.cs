@@ -1,8 +1,8 @@
 /*
- * The game scene's menu. The run starts with the first tap on the play area (anywhere but the
- * pause corner that PlayerScript watches), which also hides the menu; PlayerScript makes the jump
- * from the same tap whatever the order of their Updates. Menu buttons are clicked through the UI
- * and do not count as taps. The social pair (leaderboard, achievements) and the sign-in button
+ * The game scene's menu. The run starts with the first tap on the play area, which also hides the
+ * menu; PlayerScript makes the jump from the same tap. Menu buttons are clicked through the UI
+ * and do not count as taps. Escape (the back key) on the menu, with no other screen open, asks
+ * whether to close the game. The social pair (leaderboard, achievements) and the sign-in button
  * take turns.
  */
 using UnityEngine;
@@ -14,9 +14,9 @@ public class GameButtons : MonoBehaviour {
 	public static GameButtons Instance;
 
 	[SerializeField]
-	GameObject menu, tutorialUI, configScreen, mysteryScreen, mysteryBox;
+	GameObject menu, tutorialUI, configScreen, mysteryScreen, mysteryBox, exitPrompt;
 	[SerializeField]
-	Button shop, settings, mystery, skip, signIn, leaderboard, achievements;
+	Button shop, settings, mystery, skip, signIn, leaderboard, achievements, exitYes, exitNo;
 	[SerializeField]
 	AudioSource au;
 
@@ -42,6 +42,8 @@ public class GameButtons : MonoBehaviour {
 		UIRippleEffect.Listen(signIn, au, delegate { GooglePlayManager.Auth(true); });
 		UIRippleEffect.Listen(leaderboard, au, delegate { GooglePlayManager.ShowLeaderBoard(); });
 		UIRippleEffect.Listen(achievements, au, delegate { GooglePlayManager.ShowAchievements(); });
+		UIRippleEffect.Listen(exitYes, au, delegate { Application.Quit(); });
+		UIRippleEffect.Listen(exitNo, au, delegate { exitPrompt.SetActive(false); });
 		if (GooglePlayManager.instance.auth && GoogleGPGS.Instance().IsUserLoggedIn())
 			ShowSocialButtons();
 		else
@@ -49,9 +51,9 @@ public class GameButtons : MonoBehaviour {
 	}
 
 	void Update() {
+		if (!StaticVars.gameStarted && Input.GetKeyDown(KeyCode.Escape) && !configScreen.activeSelf && !mysteryScreen.activeSelf)
+			exitPrompt.SetActive(true);
 		if (StaticVars.gameStarted || !Input.GetButtonDown("Fire1"))
-			return;
-		if (Input.mousePosition.x / Screen.width > 0.94f && Input.mousePosition.y / Screen.height > 0.82f)
 			return;
 		StaticVars.gameStarted = true;
 		menu.SetActive(false);

@@ -1,9 +1,10 @@
 /*
  * Pause panel: Pause stops time and shows it; resume hides it and gives back the time scale the
- * run had (1, or 0 while the tutorial's tap-now waits).
+ * run had (1, or 0 while the tutorial's tap-now waits); retry leaves the pause for a fresh run.
  */
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine.SceneManagement;
 
 public class PauseScreenScript : MonoBehaviour {
 	public static PauseScreenScript Instance;
@@ -11,7 +12,7 @@ public class PauseScreenScript : MonoBehaviour {
 	[SerializeField]
 	GameObject panel;
 	[SerializeField]
-	Button resume;
+	Button resume, retry;
 	[SerializeField]
 	AudioSource au;
 	float timeScale = 1;
@@ -21,6 +22,11 @@ public class PauseScreenScript : MonoBehaviour {
 		StaticVars.paused = false;
 		panel.SetActive(false);
 		UIRippleEffect.Listen(resume, au, Resume);
+		UIRippleEffect.Listen(retry, au, delegate {
+			StaticVars.paused = false;
+			Time.timeScale = 1;
+			SceneManager.LoadScene(1);
+		});
 	}
 
 	public void Pause() {

@@ -56,6 +56,12 @@ public class RunTests : Play
         ToGame(16);
         Assert.NotNull(Find("Menu"));
         Assert.False(StaticVars.gameStarted);
+        EngineHost.Key(KeyCode.Escape); // the back key on the menu asks to close the game
+        EngineHost.Frame();
+        Assert.NotNull(Find("ExitPrompt"));
+        Click("ExitNo");
+        Assert.Null(Find("ExitPrompt"));
+        Assert.False(EngineHost.HasQuit);
         int row = StaticVars.jumpsinaRow;
         Tap();
         Assert.True(StaticVars.gameStarted);
@@ -248,13 +254,17 @@ public class RunTests : Play
     }
 
     [Fact]
-    public void TheTopRightCornerOrEscapePausesARunAndResumeGoesOn()
+    public void TheTopRightCornerOrEscapePausesARunResumeGoesOnAndRetryStartsAfresh()
     {
         ToGame();
         EngineHost.Tap(1900, 1070);
         EngineHost.Frame();
-        Assert.False(StaticVars.paused); // no run yet
-        JumpTo(1);
+        Assert.False(StaticVars.paused); // the first tap, even there, starts the run
+        Assert.True(StaticVars.gameStarted);
+        Assert.True(StaticVars.jumping);
+        Assert.Null(Find("Menu"));
+        EngineHost.Collide(Player, Find("Rope1"));
+        Wait(1);
         EngineHost.Tap(1900, 1070);
         EngineHost.Frame();
         Assert.True(StaticVars.paused);
@@ -274,6 +284,18 @@ public class RunTests : Play
         Click("ResumeButton");
         Tap();
         Assert.True(StaticVars.jumping);
+        EngineHost.Key(KeyCode.Escape);
+        EngineHost.Frame();
+        Click("PauseRetryButton");
+        Wait(0.1f);
+        Assert.False(StaticVars.paused);
+        Assert.Equal(1, Time.timeScale);
+        Assert.NotNull(Find("Menu"));
+        Assert.Equal(0, ScoreScript.score);
+        EngineHost.Key(KeyCode.Escape);
+        EngineHost.Frame();
+        Click("ExitYes");
+        Assert.True(EngineHost.HasQuit);
     }
 
     [Fact]

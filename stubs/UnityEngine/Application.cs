@@ -42,6 +42,8 @@ namespace UnityEngine
             }
         }
         public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
+        // The app quits at the end of the frame, as the host's quit does.
+        public static void Quit() { EngineHost.quitRequested = true; }
         public static void CaptureScreenshot(string file) { CaptureScreenshot(file, 1); }
         public static void CaptureScreenshot(string file, int superSize)
         {

@@ -35,6 +35,9 @@ namespace UnityEngine
         static List<Coroutine> routines = new List<Coroutine>();
         static Dictionary<Type, Dictionary<string, MethodInfo>> methods = new Dictionary<Type, Dictionary<string, MethodInfo>>();
         static bool building, compact;
+        internal static bool quitRequested;
+        // Whether the app has quit (Application.Quit or the host's ApplicationQuit).
+        public static bool HasQuit { get; private set; }
         internal static int activeScene = -1, pendingScene = -1;
         internal static AsyncOperation pendingOp;
 
@@ -68,13 +71,14 @@ namespace UnityEngine
                 if (c is MonoBehaviour && c.awoken && !c.destroyed && c.go.activeInHierarchy) CallMethod(c, "OnApplicationQuit", null, false);
             foreach (GameObject g in objects.ToArray()) if (g.transform.parent == null) DestroyNow(g);
             Compact();
+            HasQuit = true;
         }
         // Destroys every object at once without calling scripts (persistent ones too), clears invokes, coroutines, input and time.
         public static void Reset()
         {
             foreach (GameObject g in objects) { g.destroyed = true; foreach (Component c in g.comps) { c.destroyed = true; c.live = false; } }
             objects.Clear(); components.Clear(); doomed.Clear(); calls.Clear(); routines.Clear();
-            building = false; activeScene = -1; pendingScene = -1; pendingOp = null;
+            building = false; activeScene = -1; pendingScene = -1; pendingOp = null; quitRequested = HasQuit = false;
             Time.Reset(); Input.Reset(); PlayerPrefs.Reload();
         }
 
@@ -100,6 +104,7 @@ namespace UnityEngine
                 if (c.live && !c.destroyed) try { c.EngineLateStep(); } catch (Exception e) { LogException(e); }
             Input.End();
             FlushDestroy();
+            if (quitRequested) { quitRequested = false; ApplicationQuit(); return; }
             if (pendingScene >= 0) LoadNow(pendingScene, false);
         }
 
