@@ -45,9 +45,12 @@ public static class Program
                 else if (!EngineHost.Click(b)) Console.WriteLine("button " + a[1] + " is not clickable");
                 EngineHost.Frame();
                 break;
-            case "slide":
+            case "slide": // a slider's value, or a scroll view's swipe speed
                 Slider s = Find(a[1])?.GetComponent<Slider>();
-                if (s == null) Console.WriteLine("no slider " + a[1]); else s.value = F(a[2]);
+                ScrollRect r = Find(a[1])?.GetComponent<ScrollRect>();
+                if (s != null) s.value = F(a[2]);
+                else if (r != null) r.velocity = new Vector2(F(a[2]), 0);
+                else Console.WriteLine("no slider " + a[1]);
                 EngineHost.Frame();
                 break;
             case "collide": case "release": case "trigger":

@@ -80,10 +80,11 @@ public static partial class Scenes
         Rigidbody rig = player.AddComponent<Rigidbody>();
         rig.isKinematic = true;
         player.AddComponent<AudioSource>();
-        GameObject monkey = Obj("Monkey", player.transform);
+        GameObject monkey = Obj("Monkey", player.transform, true, "Player");
         monkey.AddComponent<BoxCollider>().size = new Vector3(0.6f, 1, 0.6f);
         Animator monkeyAni = monkey.AddComponent<Animator>();
-        monkeyAni.HostClip(1.2f, true, (0.4f, "CanPass"), (0.8f, "CantPass"));
+        // The swing while the monkey hangs (its "grabbing" state): the passable moment, then the swing back.
+        monkeyAni.HostClip("grabbing", 1.2f, true, (0.4f, "CanPass"), (0.8f, "CantPass"), (1.1f, "InBack"));
         monkey.AddComponent<MonkeyAnimatorEvent>();
         GameObject skins = Obj("Skins", monkey.transform);
         for (int s = 0; s < SkinCount; s++) Obj(((Skin)s).ToString(), skins.transform, s == 0);
@@ -138,9 +139,12 @@ public static partial class Scenes
         Add<MovingSceneObject>(Obj("Cow", theme.transform.GetChild((int)Scene.farm), new Vector3(-5, -4, 10)), "movement", Movement.jump, "view", camera.transform);
         theme.AddComponent<SceneSkin>();
         Add<MovingSceneObject>(Obj("Clouds", null, new Vector3(0, 9, 25)), "view", camera.transform);
-        Audio(Obj("CityAmbience"), 10f).gameObject.AddComponent<AmbienceExtraSound>();
+        AudioSource ambience = Audio(Obj("CityAmbience"), 10f);
+        ambience.playOnAwake = true;
+        ambience.loop = true;
+        ambience.gameObject.AddComponent<AmbienceExtraSound>();
 
-        GameObject shark = Obj("Shark", null, true, "shark");
+        GameObject shark = Obj("Shark", Obj("SharkHolder").transform, true, "shark");
         shark.transform.position = new Vector3(0, -5.503f, 2);
         shark.AddComponent<Rigidbody>().isKinematic = true;
         shark.AddComponent<Animator>().HostClip(1f, true);

@@ -23,13 +23,10 @@ public class EconomyTests : Play
 
     static string ServerState() { return Server("/sync?user=" + User); }
 
-    static int Pending() { return int.Parse(Server("/offerwall/credit?user=" + User + "&amount=0").Trim().Split('=')[1]); }
-
-    // Frames go on, with wall time for the server's answers, until the condition holds.
+    // Frames go on until the condition holds.
     static void Until(Func<bool> done, float seconds = 3)
     {
-        var clock = System.Diagnostics.Stopwatch.StartNew();
-        for (int f = 0; !done() && (f < seconds * 60 || clock.ElapsedMilliseconds < 3000); f++) { EngineHost.Frame(); System.Threading.Thread.Sleep(1); }
+        for (int f = 0; !done() && f < seconds * 60; f++) EngineHost.Frame();
         Assert.True(done());
     }
 
@@ -79,8 +76,6 @@ public class EconomyTests : Play
         ObscuredPrefs.SetString("userid", User);
         ObscuredPrefs.SetBool("tutorial", false);
         Start();
-        EngineHost.Frames(3); // the offerwall's init
-        for (int i = 0; i < 400 && Pending() > 0; i++) System.Threading.Thread.Sleep(5); // fetched, no frame passing
         Until(() => Logged("ServerConnectivity /credits <-"));
         Assert.Equal(0, EngineHost.SceneIndex);
         Wait(6);

@@ -73,8 +73,9 @@ public class PresentationTests : Play
         Assert.Equal(city, Get<MeshRenderer>("Water").material.color);
         Assert.Equal(city, Get<Light>("Directional Light").color);
         Assert.Equal(city, Get<SkinnedMeshRenderer>("RopeMesh0").material.color);
-        Assert.NotNull(Find("CityAmbience"));
         Assert.NotNull(Find("Car"));
+        Wait(10);
+        Assert.True(Get<AudioSource>("CityAmbience").isPlaying); // from the scene's start, looping
         Assert.StartsWith("track_city_", Music.clip.name);
         Assert.True(Music.isPlaying);
         Assert.NotNull(Find("hipstermonkey"));

@@ -96,7 +96,7 @@ public class RunTests : Play
         Near(4.5f, "Obstacle0");
         Assert.True(coin.activeInHierarchy);
         Assert.Equal(3, Find("Obstacle0").GetComponentsInChildren<Transform>().Count(t => t.tag == "coin" && t.gameObject.activeInHierarchy));
-        Player.SendMessage("OutOfMap");
+        Wait(0.2f); // hanging on past the swing back breaks the row
         Assert.Equal(0, StaticVars.jumpsinaRow);
         Assert.Equal(row + 3, StaticVars.jumpsinaRowBest);
     }
@@ -157,9 +157,6 @@ public class RunTests : Play
 
         Retry();
         Fly();
-        Rigidbody rig = Player.GetComponent<Rigidbody>();
-        rig.velocity = Vector3.zero;
-        rig.useGravity = false; // resting on the obstacle
         GameObject body = EngineHost.Objects().First(g => g.name == "Body" && g.activeInHierarchy);
         EngineHost.Collide(Player, body);
         Wait(1.9f);
@@ -177,11 +174,19 @@ public class RunTests : Play
         Fly();
         EngineHost.Collide(Player, Find("Water"));
         Wait(0.5f);
-        EngineHost.Collide(Find("Shark"), Player);
+        EngineHost.Trigger(Player, Find("Shark"));
         Assert.True(StaticVars.goDown);
         Wait(1);
         Assert.Equal(Find("Mouth").transform.position.x, X("Player"), 1); // in the shark's mouth
         Wait(1);
+        Assert.NotNull(Find("GameOver"));
+
+        Retry();
+        Fly();
+        EngineHost.Collide(Player, Find("Shark")); // it leaps at the monkey in flight
+        Assert.True(StaticVars.goDown);
+        Wait(3);
+        Assert.True(Logged("killer=SharkHolder"));
         Assert.NotNull(Find("GameOver"));
     }
 

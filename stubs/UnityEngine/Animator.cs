@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: Animator. Animates nothing; the host gives it a clip length, looping and
-// named events at times, which fire by SendMessage as its time advances by Time.deltaTime * speed.
+// named events at times, which fire by SendMessage as its time advances by Time.deltaTime * speed,
+// always or only in one state of the controller.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -12,7 +13,8 @@ namespace UnityEngine
         Dictionary<string, bool> bools = new Dictionary<string, bool>();
         (float time, string method)[] events;
         float length, t;
-        bool loop, hasClip, fresh;
+        bool loop, hasClip, fresh, inState = true;
+        string clipState;
         int plays;
 
         // Stand-in only: the clip this animator runs, with its events (method names sent to the GameObject).
@@ -22,12 +24,21 @@ namespace UnityEngine
             hasClip = true; t = 0f; fresh = true;
         }
 
+        // Stand-in only: a clip that runs only in the named state, entered by Play(state) or SetBool(state, true)
+        // and left by another Play or SetBool(state, false), as the controller moves on its bool of that name.
+        public void HostClip(string state, float length, bool loop, params (float time, string method)[] events)
+        {
+            HostClip(length, loop, events);
+            clipState = state; inState = false;
+        }
+
         public void Play(string stateName) { Play(stateName, -1, float.NegativeInfinity); }
 
         public void Play(string stateName, int layer, float normalizedTime)
         {
             if (float.IsNegativeInfinity(normalizedTime)) { if (currentState == stateName) return; normalizedTime = 0f; }
             currentState = stateName;
+            if (clipState != null) inState = stateName == clipState;
             t = Mathf.Clamp(normalizedTime, 0f, 1f) * length;
             fresh = true;
             plays++;
@@ -39,12 +50,16 @@ namespace UnityEngine
             Play(stateNameHash == 0 ? currentState : "#" + stateNameHash, layer, normalizedTime);
         }
 
-        public void SetBool(string name, bool value) { bools[name] = value; }
+        public void SetBool(string name, bool value)
+        {
+            bools[name] = value;
+            if (name == clipState && value != inState) { inState = value; t = 0f; fresh = true; }
+        }
         public bool GetBool(string name) { bool v; return bools.TryGetValue(name, out v) && v; }
 
         internal override void EngineLateStep()
         {
-            if (!enabled || !hasClip || length <= 0f || speed <= 0f || (!loop && t >= length)) return;
+            if (!enabled || !hasClip || !inState || length <= 0f || speed <= 0f || (!loop && t >= length)) return;
             float to = t + Time.deltaTime * speed;
             int p = plays;
             while (true)

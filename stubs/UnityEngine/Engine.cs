@@ -83,8 +83,12 @@ namespace UnityEngine
         }
 
         // ---- the frame ----
+        // A frame takes at least its 1/60 s of real time while a WWW request is on its way, as on a device.
+        static System.Diagnostics.Stopwatch frameClock = System.Diagnostics.Stopwatch.StartNew();
         public static void Frame()
         {
+            while (WWW.pending > 0 && frameClock.Elapsed.TotalSeconds < FrameTime) System.Threading.Thread.Sleep(1);
+            frameClock.Restart();
             Time.frameCount++;
             Time.unscaledDeltaTime = FrameTime;
             Time.deltaTime = FrameTime * Time.timeScale;

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: rigid bodies, colliders, Physics.Linecast and collision/trigger messages
-// delivered by the host. Simulates no contacts: bodies only fall and move by their velocity.
+// delivered by the host. Simulates no contacts: bodies fall and move by their velocity, but a body that
+// the host holds in contact with a solid collider rests against it.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -19,6 +20,7 @@ namespace UnityEngine
         internal override void EnginePhysicsStep()
         {
             if (isKinematic) return;
+            if (EngineHost.Rests(this)) { velocity = Vector3.zero; angularVelocity = Vector3.zero; return; }
             float dt = Time.deltaTime;
             if (useGravity) velocity += Physics.gravity * dt;
             transform.position += velocity * dt;
@@ -129,7 +131,8 @@ namespace UnityEngine
     // Host side: collisions and triggers between two objects, as the physics engine would report them.
     public static partial class EngineHost
     {
-        static List<GameObject[]> held = new List<GameObject[]>();
+        class Contact { public GameObject a, b; public Rigidbody resting; }
+        static List<Contact> held = new List<Contact>();
 
         internal static Collider ColliderOf(GameObject go)
         {
@@ -144,18 +147,31 @@ namespace UnityEngine
             Send(b, message, new Collision(a));
         }
 
-        // OnCollisionEnter on both sides now, then OnCollisionStay each frame until Release.
+        // OnCollisionEnter on both sides now, then OnCollisionStay each frame until Release. A side that
+        // still moves under physics after the enter (not caught by its script) rests against the other
+        // while both colliders are solid.
         public static void Collide(GameObject a, GameObject b)
         {
             PhysicsPhase -= CollisionStay;
             PhysicsPhase += CollisionStay;
-            held.Add(new[] { a, b });
+            Contact contact = new Contact { a = a, b = b };
+            held.Add(contact);
             SendBoth(a, b, "OnCollisionEnter");
+            contact.resting = Moving(a, b) ?? Moving(b, a);
         }
+
+        static Rigidbody Moving(GameObject body, GameObject other)
+        {
+            Rigidbody r = body.GetComponent<Rigidbody>();
+            Collider c = ColliderOf(body), o = ColliderOf(other);
+            return r != null && !r.isKinematic && c != null && c.enabled && !c.isTrigger && o != null && o.enabled && !o.isTrigger ? r : null;
+        }
+
+        internal static bool Rests(Rigidbody r) { return held.Exists(p => p.resting == r); }
 
         public static void Release(GameObject a, GameObject b)
         {
-            int i = held.FindIndex(p => (p[0] == a && p[1] == b) || (p[0] == b && p[1] == a));
+            int i = held.FindIndex(p => (p.a == a && p.b == b) || (p.a == b && p.b == a));
             if (i < 0) return;
             held.RemoveAt(i);
             SendBoth(a, b, "OnCollisionExit");
@@ -163,10 +179,10 @@ namespace UnityEngine
 
         static void CollisionStay()
         {
-            held.RemoveAll(p => p[0] == null || p[1] == null);
-            foreach (GameObject[] p in held.ToArray())
-                if (p[0] != null && p[1] != null && p[0].activeInHierarchy && p[1].activeInHierarchy)
-                    SendBoth(p[0], p[1], "OnCollisionStay");
+            held.RemoveAll(p => p.a == null || p.b == null);
+            foreach (Contact p in held.ToArray())
+                if (p.a != null && p.b != null && p.a.activeInHierarchy && p.b.activeInHierarchy)
+                    SendBoth(p.a, p.b, "OnCollisionStay");
         }
 
         // OnTriggerEnter on both sides, each with the other's collider (its own or a child's).

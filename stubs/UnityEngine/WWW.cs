@@ -29,8 +29,12 @@ namespace UnityEngine
         bool IEngineAwaitable.keepWaiting { get { return !isDone; } }
         public string text { get { return bytes == null ? "" : System.Text.Encoding.UTF8.GetString(bytes); } }
 
+        // Requests on their way: while any is, the host's frames take their real time (EngineHost.Frame).
+        internal static int pending;
+
         async Task Fetch(HttpContent form)
         {
+            System.Threading.Interlocked.Increment(ref pending);
             try
             {
                 using (HttpResponseMessage r = form == null ? await Client.GetAsync(url) : await Client.PostAsync(url, form))
@@ -40,6 +44,7 @@ namespace UnityEngine
                 }
             }
             catch (System.Exception e) { error = e.Message; }
+            finally { System.Threading.Interlocked.Decrement(ref pending); }
         }
     }
 }
