@@ -61,9 +61,14 @@ public static class Program
                 else EngineHost.Trigger(x, y);
                 EngineHost.Frame();
                 break;
-            case "send":
+            case "send": // what the engine or a platform plugin calls by name: public methods only
                 GameObject o = Find(a[1]);
                 if (o == null) { Console.WriteLine("no object " + a[1]); break; }
+                if (!o.GetComponents<MonoBehaviour>().Any(c => c.GetType().GetMethods().Any(m => m.Name == a[2])))
+                {
+                    Console.WriteLine("no public method " + a[2] + " on " + a[1]);
+                    break;
+                }
                 if (a.Length > 3) o.SendMessage(a[2], Arg(a[3])); else o.SendMessage(a[2]);
                 EngineHost.Frame();
                 break;
@@ -73,6 +78,7 @@ public static class Program
                 else if (a[1] == "quit") EngineHost.ApplicationQuit();
                 else Console.WriteLine("unknown app command " + a[1]);
                 break;
+            case "signout": GoogleGPGS.SignOutInServiceScreen(); EngineHost.Frame(); break;
             case "show": Show(); break;
             default: Console.WriteLine("unknown command " + a[0]); break;
         }

@@ -1,7 +1,5 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using UnityEngine.UI;
@@ -15,11 +13,18 @@ public class MetaTests : Play
     int Count(string part) { lock (log) return log.Count(l => l.Contains(part)); }
     static int Steps(string id) { return AchievementsManager.instance.achievements[id]; }
 
-    // What the games service already holds (from another device): achievement steps or unlocks, board scores.
-    static object Service(string field) { return typeof(GoogleGPGS).GetProperty(field, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null); }
-    static void Held(string id, int steps, long unlocked = 0)
+    // A new install on the same account: the game's save is gone, the games service keeps its own.
+    void NewInstall()
     {
-        ((Dictionary<string, GoogleAchievementInfo>)Service("Achievements"))[id] = new GoogleAchievementInfo { achievementId = id, currentSteps = steps, lastUpdatedTimestamp = unlocked };
+        System.IO.File.Delete(System.IO.Path.Combine(saves, "prefs.txt"));
+        Start();
+        Wait(5);
+    }
+
+    static void SignOut()
+    {
+        GoogleGPGS.SignOutInServiceScreen();
+        Wait(0.1f);
     }
 
     // A game over with a due gift: the reward coins fly to the counter, then a screen follows.
@@ -113,22 +118,30 @@ public class MetaTests : Play
     [Fact]
     public void AchievementsKeptLocallyMergedAtSignInShownAndHiddenOnesUnlocked()
     {
+        PlayerPrefs.SetInt("playauth", 1); // signed in at the start
         ToGame();
         JumpTo(1);
         Die();
-        Assert.False(Logged("increment achievement"));
+        Assert.True(Logged("increment achievement " + A.five_rows + " by 2"));
+        Click("RateNo");
+        Click("RetryButton");
+        SignOut();
+        EngineHost.Collide(Find("Player"), Find("Rope0"));
+        Wait(1);
+        JumpTo(1);
+        JumpTo(2);
+        Die(); // a row of 3 while signed out: kept here only
+        Assert.False(Logged("by 1"));
         EngineHost.ApplicationPause(true);
         Start();
         Wait(5);
-        Assert.Equal(2, Steps(A.five_rows));
-        Held(A.five_rows, 0);
-        Held(A.ten_rows, 6);
+        Assert.Equal(3, Steps(A.five_rows));
         Click("SignInButton");
         Wait(0.2f);
-        Assert.True(Logged("increment achievement " + A.five_rows + " by 2"));
-        Assert.Equal(2, Steps(A.five_rows));
-        Assert.Equal(6, Steps(A.ten_rows));
-        Assert.Contains(A.ten_rows + ":6", ObscuredPrefs.GetString("achievements"));
+        Assert.True(Logged("increment achievement " + A.five_rows + " by 1"));
+        NewInstall(); // signed in at the start: the service's steps come back
+        Assert.Equal(3, Steps(A.ten_rows));
+        Assert.Contains(A.ten_rows + ":3", ObscuredPrefs.GetString("achievements"));
 
         Click("AchievementsButton");
         Assert.True(Logged("showing achievements"));
@@ -142,17 +155,19 @@ public class MetaTests : Play
     public void AchievementsClampToTheMaxSendOnlyTheRiseAndTakeServiceUnlocks()
     {
         ToGame();
-        Held(A.inmortal, 0, 1);
-        Held(A.turbomonkey, 0);
         Click("SignInButton");
         Wait(0.2f);
-        Assert.Equal(1, Steps(A.inmortal));
-        Assert.Equal(0, Steps(A.turbomonkey));
-        AchievementsManager.instance.ReportHiddenAchievement(A.inmortal);
+        Tap();
+        Wait(1.5f); // falling too fast
+        Assert.True(Logged("unlock achievement " + A.turbomonkey));
+        NewInstall();
+        Assert.Equal(1, Steps(A.turbomonkey));
+        Assert.Equal(0, Steps(A.inmortal));
+        AchievementsManager.instance.ReportHiddenAchievement(A.turbomonkey);
         AchievementsManager.instance.ProgressiveAchievement(A.twenty_rows, 12, 20);
         AchievementsManager.instance.ProgressiveAchievement(A.twenty_rows, 25, 20);
         AchievementsManager.instance.ProgressiveAchievement(A.twenty_rows, 10, 20);
-        Assert.False(Logged("unlock achievement " + A.inmortal));
+        Assert.Equal(1, Count("unlock achievement " + A.turbomonkey));
         Assert.Equal(20, Steps(A.twenty_rows));
         lock (log) Assert.Equal(new[] { 12, 8 }, log.Where(l => l.Contains("increment achievement " + A.twenty_rows)).Select(l => int.Parse(l.Split(' ').Last())));
     }
@@ -160,24 +175,34 @@ public class MetaTests : Play
     [Fact]
     public void SignInSubmitsTheBestTakesAHigherBoardScoreShowsTheBoardAndSignOutSwitchesButtons()
     {
-        ObscuredPrefs.SetInt("best", 7);
         ToGame();
+        JumpTo(1);
+        JumpTo(2);
+        Die();
+        Start();
+        Wait(5);
         Assert.False(Shown("LeaderboardButton"));
-        ((Dictionary<string, long>)Service("Scores"))[A.leaderboard_score] = 50;
         Click("SignInButton");
         Wait(0.2f);
-        Assert.True(Logged("submit score 7 to " + A.leaderboard_score));
-        Assert.Equal(50, ObscuredPrefs.GetInt("best"));
-        Assert.Equal("50", Get<Text>("Best").text);
+        Assert.True(Logged("submit score 2 to " + A.leaderboard_score));
         Assert.False(Shown("SignInButton"));
+
+        lock (log) log.Clear();
+        NewInstall(); // the board's higher score restores the best
+        Assert.True(Logged("rawScore -> 2"));
+        Assert.Equal(2, ObscuredPrefs.GetInt("best"));
+        Assert.Equal("2", Get<Text>("Best").text);
         Click("LeaderboardButton");
         Assert.True(Logged("showing leaderboard " + A.leaderboard_score));
         Assert.True(Shown("AchievementsButton"));
 
-        Raise(typeof(GoogleGPGSAgent), "OnUserLoggedOut");
+        SignOut();
         Assert.True(Shown("SignInButton"));
         Assert.False(Shown("LeaderboardButton"));
         Assert.False(PlayerPrefs.HasKey("playauth"));
+        Click("SignInButton");
+        Wait(0.2f);
+        Assert.True(Shown("LeaderboardButton"));
     }
 
     [Fact]

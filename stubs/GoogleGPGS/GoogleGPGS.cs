@@ -1,9 +1,11 @@
 // Stand-in for the Google Play Games Services plugin (GoogleGPGS, GoogleGPGSAgent, the info classes
 // and enums its listener names). A local player signs in; submitted scores (best per leaderboard)
-// and achievement steps and unlocks are kept in memory for the whole process and answer the loads.
-// Every answer arrives on a later frame. Multiplayer, invitations and cloud saves never answer.
+// and achievement steps and unlocks are kept for that account in gpgs.txt in the saves folder (apart
+// from the game's own prefs.txt) and answer the loads. Every answer arrives on a later frame.
+// Multiplayer, invitations and cloud saves never answer.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 
 public enum GoogleLeaderboardTimeSpan { AllTime }
@@ -21,12 +23,46 @@ public class GoogleGPGS
 	const string playerId = "localplayer", notConnected = "NOT_CONNECTED";
 	static GoogleGPGS instance;
 	static bool signedIn;
-	// Kept across Delete and sign-in again, as the service keeps them.
+	// Kept across Delete, sign-in again and later starts, as the service keeps them.
 	static Dictionary<string, long> bestScores;
 	static Dictionary<string, GoogleAchievementInfo> achievements;
 
-	static Dictionary<string, long> Scores { get { return bestScores ?? (bestScores = new Dictionary<string, long>()); } }
-	static Dictionary<string, GoogleAchievementInfo> Achievements { get { return achievements ?? (achievements = new Dictionary<string, GoogleAchievementInfo>()); } }
+	static Dictionary<string, long> Scores { get { Load(); return bestScores; } }
+	static Dictionary<string, GoogleAchievementInfo> Achievements { get { Load(); return achievements; } }
+	static string FilePath { get { return Path.Combine(Application.persistentDataPath, "gpgs.txt"); } }
+
+	// Lines "score<TAB>leaderboard<TAB>best" and "achievement<TAB>id<TAB>steps<TAB>unlocked at (ms, 0: locked)".
+	static void Load()
+	{
+		if (bestScores != null)
+			return;
+		bestScores = new Dictionary<string, long>();
+		achievements = new Dictionary<string, GoogleAchievementInfo>();
+		if (!File.Exists(FilePath))
+			return;
+		foreach (string line in File.ReadAllLines(FilePath)) {
+			string[] p = line.Split('\t');
+			if (p[0] == "score") {
+				bestScores[p[1]] = long.Parse(p[2]);
+			} else if (p[0] == "achievement") {
+				GoogleAchievementInfo a = Achievement(p[1]);
+				a.currentSteps = int.Parse(p[2]);
+				a.formattedCurrentSteps = p[2];
+				a.lastUpdatedTimestamp = long.Parse(p[3]);
+				a.state = a.lastUpdatedTimestamp > 0 ? 0 : 1;
+			}
+		}
+	}
+
+	static void Save()
+	{
+		List<string> lines = new List<string>();
+		foreach (KeyValuePair<string, long> s in Scores)
+			lines.Add("score\t" + s.Key + "\t" + s.Value);
+		foreach (GoogleAchievementInfo a in Achievements.Values)
+			lines.Add("achievement\t" + a.achievementId + "\t" + a.currentSteps + "\t" + a.lastUpdatedTimestamp);
+		File.WriteAllLines(FilePath, lines);
+	}
 	static long Now { get { return DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(); } }
 	static void Log(string s) { Debug.Log("GoogleGPGS: " + s); }
 
@@ -45,6 +81,18 @@ public class GoogleGPGS
 		Log("signed out");
 		signedIn = false;
 		instance = null;
+	}
+
+	// Stand-in only: the player signs out in the service's own screens; the plugin then reports it.
+	public static void SignOutInServiceScreen()
+	{
+		if (!signedIn) {
+			Log("no player signed in");
+			return;
+		}
+		Log("the player signed out in the service's screen");
+		signedIn = false;
+		SdkDispatcher.Post(GoogleGPGSAgent.RaiseUserLoggedOut);
 	}
 
 	public bool IsUserLoggedIn() { return signedIn; }
@@ -68,8 +116,10 @@ public class GoogleGPGS
 			return;
 		}
 		long best;
-		if (!Scores.TryGetValue(leaderboardId, out best) || score > best)
+		if (!Scores.TryGetValue(leaderboardId, out best) || score > best) {
 			Scores[leaderboardId] = score;
+			Save();
+		}
 		SdkDispatcher.Post(() => GoogleGPGSAgent.RaiseScoreSubmitted(leaderboardId));
 	}
 
@@ -124,6 +174,7 @@ public class GoogleGPGS
 		if (a.lastUpdatedTimestamp == 0) {
 			a.state = 0;
 			a.lastUpdatedTimestamp = Now;
+			Save();
 		}
 		SdkDispatcher.Post(() => GoogleGPGSAgent.RaiseAchievementUnlocked(achievementId));
 	}
@@ -138,6 +189,7 @@ public class GoogleGPGS
 		GoogleAchievementInfo a = Achievement(achievementId);
 		a.currentSteps += steps;
 		a.formattedCurrentSteps = a.currentSteps.ToString();
+		Save();
 		SdkDispatcher.Post(() => GoogleGPGSAgent.RaiseAchievementIncremented(achievementId));
 	}
 
@@ -186,6 +238,7 @@ public class GoogleGPGSAgent
 	// Raised by GoogleGPGS on a later frame; the subscribers of that moment hear it.
 	internal static void RaiseInitializationCompleted() { if (OnInitializationCompleted != null) OnInitializationCompleted(); }
 	internal static void RaiseUserLoggedIn() { if (OnUserLoggedIn != null) OnUserLoggedIn(); }
+	internal static void RaiseUserLoggedOut() { if (OnUserLoggedOut != null) OnUserLoggedOut(); }
 	internal static void RaiseUserInfoArrived(GooglePlayerInfo info) { if (OnUserInfoArrived != null) OnUserInfoArrived(info); }
 	internal static void RaiseScoreSubmitted(string id) { if (OnScoreSubmitted != null) OnScoreSubmitted(id); }
 	internal static void RaiseFailedToSubmitScore(string id, string err) { if (OnFailedToSubmitScore != null) OnFailedToSubmitScore(id, err); }
