@@ -9,16 +9,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
 		public static implicit operator ObscuredInt(int v) { return new ObscuredInt(v); }
 		public static implicit operator int(ObscuredInt o) { return o.value; }
-		public static ObscuredInt operator ++(ObscuredInt o) { return new ObscuredInt(o.value + 1); }
-		public static ObscuredInt operator --(ObscuredInt o) { return new ObscuredInt(o.value - 1); }
-		public static ObscuredInt operator +(ObscuredInt a, ObscuredInt b) { return new ObscuredInt(a.value + b.value); }
-		public static ObscuredInt operator -(ObscuredInt a, ObscuredInt b) { return new ObscuredInt(a.value - b.value); }
-		public static bool operator <(ObscuredInt a, ObscuredInt b) { return a.value < b.value; }
-		public static bool operator >(ObscuredInt a, ObscuredInt b) { return a.value > b.value; }
-		public static bool operator <=(ObscuredInt a, ObscuredInt b) { return a.value <= b.value; }
-		public static bool operator >=(ObscuredInt a, ObscuredInt b) { return a.value >= b.value; }
-		public static bool operator ==(ObscuredInt a, ObscuredInt b) { return a.value == b.value; }
-		public static bool operator !=(ObscuredInt a, ObscuredInt b) { return a.value != b.value; }
 		public bool Equals(ObscuredInt o) { return value == o.value; }
 		public override bool Equals(object o) { return o is ObscuredInt && Equals((ObscuredInt)o); }
 		public override int GetHashCode() { return value.GetHashCode(); }
@@ -32,8 +22,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
 		public static implicit operator ObscuredBool(bool v) { return new ObscuredBool(v); }
 		public static implicit operator bool(ObscuredBool o) { return o.value; }
-		public static bool operator ==(ObscuredBool a, ObscuredBool b) { return a.value == b.value; }
-		public static bool operator !=(ObscuredBool a, ObscuredBool b) { return a.value != b.value; }
 		public bool Equals(ObscuredBool o) { return value == o.value; }
 		public override bool Equals(object o) { return o is ObscuredBool && Equals((ObscuredBool)o); }
 		public override int GetHashCode() { return value.GetHashCode(); }
@@ -47,14 +35,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
 		public static implicit operator ObscuredString(string v) { return v == null ? null : new ObscuredString(v); }
 		public static implicit operator string(ObscuredString o) { return ReferenceEquals(o, null) ? null : o.value; }
-		// Overloads with string keep `obscured != someString` (either side) unambiguous.
-		public static bool operator ==(ObscuredString a, ObscuredString b) { return (string)a == (string)b; }
-		public static bool operator !=(ObscuredString a, ObscuredString b) { return (string)a != (string)b; }
-		public static bool operator ==(ObscuredString a, string b) { return (string)a == b; }
-		public static bool operator !=(ObscuredString a, string b) { return (string)a != b; }
-		public static bool operator ==(string a, ObscuredString b) { return a == (string)b; }
-		public static bool operator !=(string a, ObscuredString b) { return a != (string)b; }
-		public bool Equals(ObscuredString o) { return this == o; }
+		public bool Equals(ObscuredString o) { return (string)this == (string)o; }
 		public override bool Equals(object o) { return o is ObscuredString ? Equals((ObscuredString)o) : o is string && value == (string)o; }
 		public override int GetHashCode() { return value.GetHashCode(); }
 		public override string ToString() { return value; }

@@ -11,20 +11,8 @@ public class Supersonic
 	public static SupersonicIAgent Agent { get { if (agent == null) agent = new LocalSupersonicAgent(); return agent; } }
 }
 
-public class SupersonicPlacement
-{
-	string placementName, rewardName;
-	int rewardAmount;
-
-	public SupersonicPlacement(string placementName, string rewardName, int rewardAmount)
-	{
-		this.placementName = placementName;
-		this.rewardName = rewardName;
-		this.rewardAmount = rewardAmount;
-	}
-
-	public override string ToString() { return placementName + " : " + rewardName + " : " + rewardAmount; }
-}
+// The rewarded placement the plugin reports; the game only passes it on.
+public class SupersonicPlacement { }
 
 // A component (VideoAdsManager adds it) holding the static events the plugin raises.
 public class SupersonicEvents : MonoBehaviour
@@ -74,7 +62,7 @@ internal class LocalSupersonicAgent : SupersonicIAgent
 		});
 	}
 
-	public SupersonicPlacement getPlacementInfo(string name) { return new SupersonicPlacement(name, "Virtual Item", 1); }
+	public SupersonicPlacement getPlacementInfo(string name) { return new SupersonicPlacement(); }
 
 	public void initInterstitial(string appKey, string userId) { Log("interstitial init"); }
 	public void showInterstitial() { Log("no interstitial available"); }

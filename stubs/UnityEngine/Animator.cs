@@ -55,7 +55,6 @@ namespace UnityEngine
             bools[name] = value;
             if (name == clipState && value != inState) { inState = value; t = 0f; fresh = true; }
         }
-        public bool GetBool(string name) { bool v; return bools.TryGetValue(name, out v) && v; }
 
         internal override void EngineLateStep()
         {

@@ -37,7 +37,6 @@ namespace UnityEngine
 
         public void Play() { PlayDelayed(0f); }
         public void PlayDelayed(float delay) { started = true; startTime = Time.realtimeSinceStartup + delay; }
-        public void Stop() { started = false; }
         void OnEnable() { if (playOnAwake) Play(); }
         void OnDisable() { started = false; }
 

@@ -7,15 +7,14 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    // Anything a coroutine may yield that it waits on while keepWaiting is true (WWW, AsyncOperation).
+    // Anything a coroutine may yield that it waits on while keepWaiting is true (WWW).
     internal interface IEngineAwaitable { bool keepWaiting { get; } }
 
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal IEnumerator routine;
         internal object wait;
-        internal double until;
         internal int nextFrame;
         internal bool done;
     }
@@ -39,7 +38,6 @@ namespace UnityEngine
         // Whether the app has quit (Application.Quit or the host's ApplicationQuit).
         public static bool HasQuit { get; private set; }
         internal static int activeScene = -1, pendingScene = -1;
-        internal static AsyncOperation pendingOp;
 
         // ---- host API ----
         public static int SceneIndex { get { return activeScene; } }
@@ -78,7 +76,7 @@ namespace UnityEngine
         {
             foreach (GameObject g in objects) { g.destroyed = true; foreach (Component c in g.comps) { c.destroyed = true; c.live = false; } }
             objects.Clear(); components.Clear(); doomed.Clear(); calls.Clear(); routines.Clear();
-            building = false; activeScene = -1; pendingScene = -1; pendingOp = null; quitRequested = HasQuit = false;
+            building = false; activeScene = -1; pendingScene = -1; quitRequested = HasQuit = false;
             Time.Reset(); Input.Reset(); PlayerPrefs.Reload();
         }
 
@@ -90,7 +88,6 @@ namespace UnityEngine
             while (WWW.pending > 0 && frameClock.Elapsed.TotalSeconds < FrameTime) System.Threading.Thread.Sleep(1);
             frameClock.Restart();
             Time.frameCount++;
-            Time.unscaledDeltaTime = FrameTime;
             Time.deltaTime = FrameTime * Time.timeScale;
             Time.now += Time.deltaTime; Time.unscaledNow += FrameTime;
             Input.Begin();
@@ -179,7 +176,6 @@ namespace UnityEngine
             if (one != null) all.Add(one);
             foreach (GameObject x in gos) all.AddRange(x.comps);
             foreach (Component c in all) if (c.live && !c.destroyed) { c.live = false; CallMethod(c, "OnDisable", null, false); }
-            foreach (Component c in all) if (c.awoken && !c.destroyed) CallMethod(c, "OnDestroy", null, false);
             foreach (Component c in all)
             {
                 c.destroyed = true; c.live = false;
@@ -207,7 +203,6 @@ namespace UnityEngine
             finally { building = false; }
             foreach (GameObject g in objects.ToArray())
                 if (!g.destroyed && g.transform.parent == null) RefreshTree(g);
-            if (pendingOp != null) { pendingOp.isDone = true; pendingOp = null; }
             if (!boot) // as in the engine, disabled scripts on active objects get it too
                 foreach (Component c in components.ToArray())
                     if (c is MonoBehaviour && !c.destroyed && c.go.activeInHierarchy) CallMethod(c, "OnLevelWasLoaded", index, true);
@@ -239,11 +234,7 @@ namespace UnityEngine
                 else if (pt.IsInstanceOfType(arg)) args = new[] { arg };
                 else { Log("Failed to call function " + name + " of class " + c.GetType().Name); return true; }
             }
-            try
-            {
-                object r = m.Invoke(c, args);
-                if (r is IEnumerator e && c is MonoBehaviour mb) StartCoroutine(mb, e);
-            }
+            try { m.Invoke(c, args); }
             catch (TargetInvocationException e) { LogException(e.InnerException ?? e); }
             return true;
         }
@@ -293,8 +284,7 @@ namespace UnityEngine
                 Log("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            Coroutine co = new Coroutine { owner = owner };
-            co.stack.Push(routine);
+            Coroutine co = new Coroutine { owner = owner, routine = routine };
             routines.Add(co);
             Step(co);
             return co;
@@ -303,39 +293,21 @@ namespace UnityEngine
         {
             foreach (Coroutine co in routines) if (co.owner == (object)owner) co.done = true;
         }
+        // Runs the routine to its next yield: null or 0 wait for the next frame, a WWW until it is done.
         static void Step(Coroutine co)
         {
-            while (!co.done)
-            {
-                IEnumerator top = co.stack.Peek();
-                bool more;
-                try { more = top.MoveNext(); }
-                catch (Exception e) { LogException(e); co.done = true; return; }
-                if (co.done) return;
-                if (!more)
-                {
-                    co.stack.Pop();
-                    if (co.stack.Count > 0) continue;
-                    co.done = true;
-                    foreach (Coroutine r in routines.ToArray()) if (r.wait == (object)co && !r.done && !r.owner.destroyed && r.owner.go.activeInHierarchy) Step(r);
-                    return;
-                }
-                object y = top.Current;
-                if (y is IEnumerator inner) { co.stack.Push(inner); continue; }
-                co.wait = y;
-                co.nextFrame = Time.frameCount + 1;
-                if (y is WaitForSeconds w) co.until = Time.now + w.seconds;
-                return;
-            }
+            bool more;
+            try { more = co.routine.MoveNext(); }
+            catch (Exception e) { LogException(e); co.done = true; return; }
+            if (co.done) return;
+            if (!more) { co.done = true; return; }
+            co.wait = co.routine.Current;
+            co.nextFrame = Time.frameCount + 1;
         }
         static bool Ready(Coroutine co)
         {
             if (Time.frameCount < co.nextFrame) return false;
-            object y = co.wait;
-            if (y is WaitForSeconds) return Time.now + 1e-6 >= co.until;
-            if (y is Coroutine c) return c.done;
-            if (y is IEngineAwaitable a) return !a.keepWaiting;
-            return true;
+            return !(co.wait is IEngineAwaitable a) || !a.keepWaiting;
         }
         static void RunCoroutines()
         {

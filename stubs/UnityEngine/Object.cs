@@ -51,10 +51,6 @@ namespace UnityEngine
         public Transform transform { get { return go != null ? go.transform : null; } }
         public string tag { get { return go.tag; } set { go.tag = value; } }
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponent(Type t) { return go.GetComponent(t); }
-        public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-        public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-        public void SendMessage(string method, object arg = null) { go.SendMessage(method, arg); }
         // Engine-side hooks for non-script components (physics phase, late phase of the frame).
         internal virtual void EnginePhysicsStep() { }
         internal virtual void EngineLateStep() { }
@@ -75,9 +71,7 @@ namespace UnityEngine
     {
         public void Invoke(string method, float time) { EngineHost.AddInvoke(this, method, time, -1); }
         public void InvokeRepeating(string method, float time, float rate) { EngineHost.AddInvoke(this, method, time, rate); }
-        public void CancelInvoke() { EngineHost.CancelInvoke(this, null); }
         public void CancelInvoke(string method) { EngineHost.CancelInvoke(this, method); }
-        public bool IsInvoking() { return EngineHost.IsInvoking(this, null); }
         public bool IsInvoking(string method) { return EngineHost.IsInvoking(this, method); }
         public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartCoroutine(this, routine); }
     }
@@ -90,7 +84,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public Transform transform { get; private set; }
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -116,8 +109,7 @@ namespace UnityEngine
         public Component AddComponent(Type t)
         {
             foreach (RequireComponent r in t.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type need in new[] { r.m_Type0, r.m_Type1 })
-                    if (need != null && GetComponent(need) == null) AddComponent(need);
+                if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
             Component c = (Component)Activator.CreateInstance(t);
             c.go = this;
             comps.Add(c);
@@ -163,14 +155,13 @@ namespace UnityEngine
         public static GameObject Find(string name)
         {
             foreach (GameObject g in EngineHost.Objects())
-                if (g.activeInHierarchy && (g.name == name || (name.Contains("/") && g.transform.parent == null
-                    && name.StartsWith(g.name + "/") && g.transform.Find(name.Substring(g.name.Length + 1)) != null)))
-                    return g.name == name ? g : g.transform.Find(name.Substring(g.name.Length + 1)).go;
+                if (g.activeInHierarchy && g.name == name)
+                    return g;
             return null;
         }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal List<Transform> children = new List<Transform>();
         Transform parentT;
@@ -204,19 +195,6 @@ namespace UnityEngine
         public Transform root { get { Transform t = this; while (t.parentT != null) t = t.parentT; return t; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int i) { return children[i]; }
-        public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
-        public Transform Find(string path)
-        {
-            Transform t = this;
-            foreach (string part in path.Split('/'))
-            {
-                Transform next = null;
-                foreach (Transform c in t.children) if (c.name == part) { next = c; break; }
-                if (next == null) return null;
-                t = next;
-            }
-            return t;
-        }
 
         public Vector3 position
         {
@@ -229,9 +207,7 @@ namespace UnityEngine
             set { localRotation = parentT != null ? Quaternion.Inverse(parentT.rotation) * value : value; }
         }
         public Vector3 lossyScale { get { return parentT != null ? Vector3.Scale(parentT.lossyScale, localScale) : localScale; } }
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 up { get { return rotation * Vector3.up; } set { rotation = Quaternion.FromToRotation(Vector3.up, value); } }
-        public Vector3 right { get { return rotation * Vector3.right; } set { rotation = Quaternion.FromToRotation(Vector3.right, value); } }
         public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
 
         public Vector3 TransformPoint(Vector3 p)

@@ -82,9 +82,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider;
-        public Vector3 point;
-        public float distance;
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
     }
 
     public static class Physics
@@ -120,8 +117,6 @@ namespace UnityEngine
                     if (inside || t0 > t1 || t0 >= best) continue;
                     best = t0;
                     hitInfo.collider = c;
-                    hitInfo.point = start + d * t0;
-                    hitInfo.distance = d.magnitude * t0;
                 }
             }
             return hitInfo.collider != null;
@@ -171,10 +166,7 @@ namespace UnityEngine
 
         public static void Release(GameObject a, GameObject b)
         {
-            int i = held.FindIndex(p => (p.a == a && p.b == b) || (p.a == b && p.b == a));
-            if (i < 0) return;
-            held.RemoveAt(i);
-            SendBoth(a, b, "OnCollisionExit");
+            held.RemoveAll(p => (p.a == a && p.b == b) || (p.a == b && p.b == a));
         }
 
         static void CollisionStay()

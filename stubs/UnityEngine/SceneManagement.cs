@@ -1,11 +1,7 @@
 // Stand-in for the Unity engine: scene management (scenes are made by builders the host registers). Renders nothing.
 namespace UnityEngine
 {
-    public class AsyncOperation : YieldInstruction, IEngineAwaitable
-    {
-        public bool isDone { get; internal set; }
-        bool IEngineAwaitable.keepWaiting { get { return !isDone; } }
-    }
+    public class AsyncOperation : YieldInstruction { }
 }
 
 namespace UnityEngine.SceneManagement
@@ -13,7 +9,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public int buildIndex { get; internal set; }
-        public string name { get { return "Scene" + buildIndex; } }
     }
 
     public static class SceneManager
@@ -23,7 +18,7 @@ namespace UnityEngine.SceneManagement
         public static AsyncOperation LoadSceneAsync(int index)
         {
             EngineHost.pendingScene = index;
-            return EngineHost.pendingOp ?? (EngineHost.pendingOp = new AsyncOperation());
+            return new AsyncOperation();
         }
         public static Scene GetActiveScene() { return new Scene { buildIndex = EngineHost.activeScene }; }
     }

@@ -8,7 +8,6 @@ namespace UnityEngine
         public static float time { get { return (float)now; } }
         public static float realtimeSinceStartup { get { return (float)unscaledNow; } }
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static int frameCount { get; internal set; }
         public static float timeScale
         {
@@ -19,7 +18,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             now = unscaledNow = 0;
-            deltaTime = unscaledDeltaTime = 0;
+            deltaTime = 0;
             frameCount = 0; scale = 1f;
         }
     }

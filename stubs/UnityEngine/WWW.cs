@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: WWW and WWWForm, doing real HTTP (GET, or a form-urlencoded POST).
+// Stand-in for the Unity engine: WWW and WWWForm, doing real HTTP (a form-urlencoded POST).
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -9,7 +9,6 @@ namespace UnityEngine
     {
         internal List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
         public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value)); }
-        public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
     }
 
     public class WWW : IEngineAwaitable
@@ -22,7 +21,6 @@ namespace UnityEngine
         public byte[] bytes { get; private set; }
         public string error { get; private set; }
 
-        public WWW(string url) { this.url = url; task = Fetch(null); }
         public WWW(string url, WWWForm form) { this.url = url; task = Fetch(new FormUrlEncodedContent(form.fields)); }
 
         public bool isDone { get { return task.IsCompleted; } }
@@ -37,7 +35,7 @@ namespace UnityEngine
             System.Threading.Interlocked.Increment(ref pending);
             try
             {
-                using (HttpResponseMessage r = form == null ? await Client.GetAsync(url) : await Client.PostAsync(url, form))
+                using (HttpResponseMessage r = await Client.PostAsync(url, form))
                 {
                     bytes = await r.Content.ReadAsByteArrayAsync();
                     if (!r.IsSuccessStatusCode) error = (int)r.StatusCode + " " + r.ReasonPhrase;
