@@ -93,10 +93,10 @@ public static class Program
         return s;
     }
 
-    // Active objects first, as the engine's Find does; then any live object of that name.
+    // An active object by name, as the engine's Find gives it.
     public static GameObject Find(string name)
     {
-        return GameObject.Find(name) ?? EngineHost.Objects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+        return GameObject.Find(name);
     }
 
     // What the screen shows: the scene, then every visible text and button.

@@ -1,6 +1,5 @@
 /*
- * Saves the owned-skins table as text, "name:1,name:0,...", and reads it back, skipping names
- * that are not skins.
+ * Saves the owned-skins table as text, "name:1,name:0,...", and reads it back.
  */
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
@@ -19,7 +18,6 @@ public class SerialDictionary {
 		Dictionary<Skin, ObscuredBool> dic = new Dictionary<Skin, ObscuredBool>();
 		foreach (string pair in s.Split(',')) {
 			string[] kv = pair.Split(':');
-			if (kv.Length != 2 || !System.Enum.IsDefined(typeof(Skin), kv[0])) continue;
 			dic[(Skin)System.Enum.Parse(typeof(Skin), kv[0])] = kv[1] == "1";
 		}
 		return dic;

@@ -1,14 +1,14 @@
-using UnityEngine;
-using System.Collections;
-using System.Collections.Generic;
-using CodeStage.AntiCheat.ObscuredTypes;
-
 /*
  * The game's client of its own server. Every exchange is a form POST (fields user, best, skins) to
  * serverUrl + path, answered by plain text lines "best=N", "skins=name:1,..." and "credits=N":
  * /sync merges best and skins both ways, /skins and /score push ours, /credits hands out the
  * player's pending offerwall credits. The env var GAME_SERVER_URL overrides serverUrl.
  */
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using CodeStage.AntiCheat.ObscuredTypes;
+
 public class ServerConnectivity : MonoBehaviour {
 	[SerializeField]
 	string serverUrl = "http://game-server.example/monkey";
@@ -23,9 +23,6 @@ public class ServerConnectivity : MonoBehaviour {
 				}
 			}
 			return _instance;
-		}
-		private set{
-			_instance = value;
 		}
 	}
 

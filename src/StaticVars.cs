@@ -28,35 +28,70 @@ public static class StaticVars {
 
 	static Scene SceneOf(Skin s) {
 		switch (s) {
-		case Skin.zombie: case Skin.frankie: case Skin.ghosty: return Scene.hauntedjungle;
-		case Skin.captainjack: case Skin.lordpirate: case Skin.misspirate: case Skin.fishhead: return Scene.pirate;
-		case Skin.crazymonkey: case Skin.sadfrog: case Skin.clown: return Scene.trippy;
-		case Skin.hipstermonkey: case Skin.swagpug: case Skin.thefrenchie: case Skin.lady: return Scene.city;
-		case Skin.alien: case Skin.alienmonkey: case Skin.astromonkey: case Skin.mrroboto: return Scene.space;
-		case Skin.milkycow: case Skin.mrpig: case Skin.cookchicken: case Skin.genericfarmer: return Scene.farm;
-		default: return Scene.def;
+		case Skin.zombie:
+		case Skin.frankie:
+		case Skin.ghosty:
+			return Scene.hauntedjungle;
+		case Skin.captainjack:
+		case Skin.lordpirate:
+		case Skin.misspirate:
+		case Skin.fishhead:
+			return Scene.pirate;
+		case Skin.crazymonkey:
+		case Skin.sadfrog:
+		case Skin.clown:
+			return Scene.trippy;
+		case Skin.hipstermonkey:
+		case Skin.swagpug:
+		case Skin.thefrenchie:
+		case Skin.lady:
+			return Scene.city;
+		case Skin.alien:
+		case Skin.alienmonkey:
+		case Skin.astromonkey:
+		case Skin.mrroboto:
+			return Scene.space;
+		case Skin.milkycow:
+		case Skin.mrpig:
+		case Skin.cookchicken:
+		case Skin.genericfarmer:
+			return Scene.farm;
+		default:
+			return Scene.def;
 		}
 	}
 
 	static Dictionary<Skin, ObscuredBool> NewSkins() {
 		Dictionary<Skin, ObscuredBool> d = new Dictionary<Skin, ObscuredBool>();
-		foreach (Skin s in System.Enum.GetValues(typeof(Skin))) d.Add(s, s == Skin.mrmonkey);
+		foreach (Skin s in System.Enum.GetValues(typeof(Skin))) {
+			d.Add(s, s == Skin.mrmonkey);
+		}
 		return d;
 	}
 
 	static Dictionary<Skin, string> NewPrices() {
 		// Every skin the shop can show locked; the store's item data replaces these.
 		Dictionary<Skin, string> d = new Dictionary<Skin, string>();
-		foreach (Skin s in System.Enum.GetValues(typeof(Skin))) if (s != Skin.mrmonkey) d.Add(s, "$0.99");
+		foreach (Skin s in System.Enum.GetValues(typeof(Skin))) {
+			if (s != Skin.mrmonkey) {
+				d.Add(s, "$0.99");
+			}
+		}
 		return d;
 	}
 
 	public static string MonkeyName(string n) {
 		// "mrmonkey" -> "mr monkey", "captainjack" -> "captain jack", "thefrenchie" -> "the frenchie".
-		foreach (string p in new string[] { "mr", "the" })
-			if (n.StartsWith(p) && n.Length > p.Length && n[p.Length] != ' ') n = p + " " + n.Substring(p.Length);
-		foreach (string w in new string[] { "monkey", "pirate", "kong", "jack", "frog", "cow", "pug", "human", "farmer", "chicken", "head" })
-			if (n.EndsWith(w) && n.Length > w.Length && n[n.Length - w.Length - 1] != ' ') n = n.Substring(0, n.Length - w.Length) + " " + w;
+		foreach (string p in new string[] { "mr", "the" }) {
+			if (n.StartsWith(p) && n.Length > p.Length && n[p.Length] != ' ') {
+				n = p + " " + n.Substring(p.Length);
+			}
+		}
+		foreach (string w in new string[] { "monkey", "pirate", "kong", "jack", "frog", "cow", "pug", "human", "farmer", "chicken", "head" }) {
+			if (n.EndsWith(w) && n.Length > w.Length && n[n.Length - w.Length - 1] != ' ') {
+				n = n.Substring(0, n.Length - w.Length) + " " + w;
+			}
+		}
 		return n;
 	}
 

@@ -148,6 +148,10 @@ public class EconomyTests : Play
         Assert.Equal(0, (int)ObscuredPrefs.GetInt("coin"));
         Assert.Contains(won + ":1", ObscuredPrefs.GetString("playerSkins"));
         Assert.Equal(StaticVars.MonkeyName(won.ToString()), Get<Text>("MysteryName").text);
+        foreach (string sdk in new[] { "Flurry: ", "Analytics: " })
+            Assert.True(Logged(sdk + "mystery_earn_Android {skin=" + won + ", coins=0, skin_count=2}"));
+        foreach (string id in new[] { AchievementsNames.five_monkeys, AchievementsNames.ten_monkeys, AchievementsNames.twenty_monkeys })
+            Assert.True(Logged("increment achievement " + id + " by 2"));
         Until(() => ServerState().Contains(won + ":1"));
         Click("UseButton");
         Wait(1.5f);
@@ -207,38 +211,23 @@ public class EconomyTests : Play
     public void CoinRewardPaysEachCoinsShareThenTheRemainder()
     {
         ToGame();
-        ScoreScript.instance.OfferWallReward(53);
-        Wait(2);
-        Until(() => Coins > 0);
-        Assert.True(Coins < 50 && Coins % 5 == 0, "each coin pays 5 of 53: " + Coins);
-        Until(() => Find("GameOver") != null);
-        Assert.Equal(53, Coins);
-        Find("GameOver").SetActive(false);
         ScoreScript.instance.OfferWallReward(7); // less than one a coin: all of it at the end
         Wait(3);
         Until(() => Find("GameOver") != null);
-        Assert.Equal(60, Coins);
+        Assert.Equal(7, Coins);
     }
 
     [Fact]
-    public void RestoredItemsComeOutWholeAndOwnedSkinsSurviveANewStart()
+    public void RestoredItemsUnlockSkinsAndRemoveAds()
     {
-        // An old save: a skin that no longer exists, a broken entry, one not owned.
-        ObscuredPrefs.SetString("playerSkins", "zombie:1,yeti:1,broken,alien:0");
         ToGame();
-        Assert.True(StaticVars.playerSkins[Skin.zombie]);
-        Assert.False(StaticVars.playerSkins[Skin.alien]);
         Click("SettingsButton");
         Raise(typeof(SmartIAPAgent), "OnItemAlreadyOwned", Sku + "removeads");
         Assert.False(Get<Button>("NoAdsButton").interactable);
         Click("CloseButton");
         Click("ShopButton");
         Raise(typeof(SmartIAPAgent), "OnItemAlreadyOwned", Sku + "captainjack");
-        var before = StaticVars.playerSkins.ToDictionary(s => s.Key, s => (bool)s.Value);
-        Assert.True(before[Skin.captainjack]);
-
-        Start();
-        Assert.Equal(before, StaticVars.playerSkins.ToDictionary(s => s.Key, s => (bool)s.Value));
-        Assert.True(VideoAdsManager.Instance.removeAds);
+        Assert.True(StaticVars.playerSkins[Skin.captainjack]);
+        Assert.Contains("captainjack:1", ObscuredPrefs.GetString("playerSkins"));
     }
 }

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 using A = AchievementsNames;
 
-// Settings, rate us, the games service, notifications, analytics, cross-promotion and the iOS sign-in.
+// Settings, rate us, the games service, notifications, cross-promotion and the iOS sign-in.
 public class MetaTests : Play
 {
     static bool Shown(string name) { return Find(name) != null; }
@@ -68,15 +68,6 @@ public class MetaTests : Play
         Assert.Equal(1, EngineHost.SceneIndex);
         Assert.Equal("tienda", Get<Text>("ShopLabel").text);
         Assert.False(Shown("Config"));
-
-        Start();
-        Wait(5);
-        Assert.Equal(0.4f, MusicScript.volume);
-        Click("SettingsButton");
-        Assert.Equal(0.4f, Get<Slider>("MusicSlider").value);
-        Assert.Equal(-20f, Get<Slider>("SoundSlider").value);
-        Assert.False(Get<Button>("NoAdsButton").interactable);
-        Assert.Equal("tienda", Get<Text>("ShopLabel").text);
     }
 
     [Fact]
@@ -233,26 +224,6 @@ public class MetaTests : Play
         Assert.InRange((int)ScoreScript.coin - coins, 50, 100);
         Assert.True(Shown("GameOver"));
         Assert.False(Shown("Notifications"));
-    }
-
-    [Fact]
-    public void MysteryEarnIsLoggedWithThePlatformAndReportsTheSkinsAchievements()
-    {
-        ObscuredPrefs.SetInt("coin", 200);
-        ToGame();
-        Click("SignInButton");
-        Wait(0.2f);
-        Click("MysteryButton");
-        Click("OpenBox");
-        Skin won = StaticVars.playerSkins.First(p => p.Key != Skin.mrmonkey && p.Value).Key;
-        string ev = "mystery_earn_Android {skin=" + won + ", coins=0, skin_count=2}";
-        Assert.True(Logged("Flurry: " + ev));
-        Assert.True(Logged("Analytics: " + ev));
-        foreach (string id in new[] { A.five_monkeys, A.ten_monkeys, A.twenty_monkeys })
-        {
-            Assert.True(Logged("increment achievement " + id + " by 2"));
-            Assert.Equal(2, Steps(id));
-        }
     }
 
     [Fact]

@@ -40,7 +40,6 @@ public abstract class Play : IDisposable
         EngineHost.Reset();
         ResetStatics();
         EngineHost.Log = s => { lock (log) log.Add(s); };
-        EngineHost.Reset();
         Scenes.Register();
         EngineHost.Boot();
     }

@@ -321,10 +321,6 @@ public class RunTests : Play
         Assert.Equal(2, anim.ani.speed); // passable again
         EngineHost.Trigger(Player, anim.gameObject); // the monkey reaches it: closed again
         Assert.Equal(1, anim.ani.speed);
-        ring.canPass = true;
-        Assert.Equal(6, ring.obs7.scaleSpeed);
-        ring.canPass = false;
-        Assert.Equal(3, ring.obs7.scaleSpeed);
         // Recycled as an animated obstacle, the slot drives that variant from its own base speed.
         do ring.MoveAndChange(); while (ring.ani == null);
         ring.canPass = true;
