@@ -46,8 +46,9 @@ public static class Program
                 EngineHost.Frame();
                 break;
             case "slide": // a slider's value, or a scroll view's swipe speed
-                Slider s = Find(a[1])?.GetComponent<Slider>();
-                ScrollRect r = Find(a[1])?.GetComponent<ScrollRect>();
+                GameObject slid = Find(a[1]);
+                Slider s = slid?.GetComponent<Slider>();
+                ScrollRect r = slid?.GetComponent<ScrollRect>();
                 if (s != null) s.value = F(a[2]);
                 else if (r != null) r.velocity = new Vector2(F(a[2]), 0);
                 else Console.WriteLine("no slider " + a[1]);

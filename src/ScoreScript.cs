@@ -1,7 +1,8 @@
 /*
- * The game scene's counters. Coins and best are read from the save once per run of the app, after
- * the loader, and then kept in memory across scene loads (a higher best merged into the save
- * meanwhile is taken up); the score starts at 0 in every scene. Coins are saved when the app leaves.
+ * The game scene's counters. Coins are read from the save once per run of the app, after the
+ * loader, and then kept in memory across scene loads; each scene takes the higher of the kept best
+ * and the saved one (which a merge may have raised meanwhile); the score starts at 0 in every
+ * scene. Coins are saved when the app leaves.
  * GameOver saves and reports the run, then shows one screen: an interstitial (whose closing shows
  * the game-over screen), a due gift, the rate-us screen on a new best, or the game-over screen.
  */
@@ -30,9 +31,9 @@ public class ScoreScript : MonoBehaviour {
 		if (loaded && !savedRead) {
 			savedRead = true;
 			coin = ObscuredPrefs.GetInt("coin");
-			best = ObscuredPrefs.GetInt("best");
 		}
-		if (ObscuredPrefs.GetInt("best") > best) best = ObscuredPrefs.GetInt("best");
+		int savedBest = ObscuredPrefs.GetInt("best");
+		if (savedBest > best) best = savedBest;
 		bestText.text = best.ToString();
 	}
 

@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: Animator. Animates nothing; the host gives it a clip length, looping and
 // named events at times, which fire by SendMessage as its time advances by Time.deltaTime * speed,
 // always or only in one state of the controller.
-using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
@@ -10,7 +9,6 @@ namespace UnityEngine
     {
         public float speed = 1f;
         public string currentState = "";
-        Dictionary<string, bool> bools = new Dictionary<string, bool>();
         (float time, string method)[] events;
         float length, t;
         bool loop, hasClip, fresh, inState = true;
@@ -50,9 +48,9 @@ namespace UnityEngine
             Play(stateNameHash == 0 ? currentState : "#" + stateNameHash, layer, normalizedTime);
         }
 
+        // Only the bool named after the clip's state has an effect here: it enters or leaves that state.
         public void SetBool(string name, bool value)
         {
-            bools[name] = value;
             if (name == clipState && value != inState) { inState = value; t = 0f; fresh = true; }
         }
 

@@ -101,8 +101,7 @@ namespace UnityEngine
 
     public static class QualitySettings
     {
-        static int level = 2;
-        public static void SetQualityLevel(int index) { level = index; }
+        public static void SetQualityLevel(int index) { } // nothing is rendered, so quality changes nothing
     }
 
     public static class Debug
