@@ -50,9 +50,14 @@ public class GameButtons : MonoBehaviour {
 			HideSocialButtons();
 	}
 
+	// A screen's own Escape may close it earlier in the same frame: as the last Update left it counts too.
+	bool screenWasOpen;
+
 	void Update() {
-		if (!StaticVars.gameStarted && Input.GetKeyDown(KeyCode.Escape) && !configScreen.activeSelf && !mysteryScreen.activeSelf)
+		bool screenOpen = configScreen.activeSelf || mysteryScreen.activeSelf;
+		if (!StaticVars.gameStarted && Input.GetKeyDown(KeyCode.Escape) && !screenOpen && !screenWasOpen)
 			exitPrompt.SetActive(true);
+		screenWasOpen = screenOpen;
 		if (StaticVars.gameStarted || !Input.GetButtonDown("Fire1"))
 			return;
 		StaticVars.gameStarted = true;

@@ -56,7 +56,13 @@ public class RunTests : Play
         ToGame(16);
         Assert.NotNull(Find("Menu"));
         Assert.False(StaticVars.gameStarted);
-        EngineHost.Key(KeyCode.Escape); // the back key on the menu asks to close the game
+        Click("SettingsButton");
+        EngineHost.Frame();
+        EngineHost.Key(KeyCode.Escape); // the back key on the settings screen only closes it
+        EngineHost.Frame();
+        Assert.Null(Find("Config"));
+        Assert.Null(Find("ExitPrompt"));
+        EngineHost.Key(KeyCode.Escape); // on the menu it asks to close the game
         EngineHost.Frame();
         Assert.NotNull(Find("ExitPrompt"));
         Click("ExitNo");
