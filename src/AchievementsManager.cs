@@ -51,11 +51,13 @@ public class AchievementsManager : MonoBehaviour {
 		}
 	}
 	void Awake () {
-		// A second instance does not replace the first, but it still survives scene loads and
-		// loads the saved data itself.
+		// A second instance does not replace the first; it is destroyed before it loads or saves.
 		if (_instance == null) {
 			_instance = this;
-		} 
+		} else if (_instance != this) {
+			Destroy(gameObject);
+			return;
+		}
         DontDestroyOnLoad(gameObject);
         LoadSavedAchievements();
 	}

@@ -66,6 +66,6 @@ public class GameManager : MonoBehaviour {
             }
         }
 
-        Moved(xRest);
+        if (Moved != null) Moved(xRest);
     }
 }

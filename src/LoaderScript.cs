@@ -45,7 +45,7 @@ public class LoaderScript: MonoBehaviour {
 		if (ObscuredPrefs.HasKey ("apprated")) {
 			StaticVars.appRated = true;
 		}
-		go = true;
+		go = false;
 		VideoAdsManager.Instance.forCoins = false;
 		fadeOut.speed = 0f;
 		StartCoroutine(WaitForSplash ());

@@ -161,6 +161,13 @@ public class MetaTests : Play
         Assert.Equal(1, Count("unlock achievement " + A.turbomonkey));
         Assert.Equal(20, Steps(A.twenty_rows));
         lock (log) Assert.Equal(new[] { 12, 8 }, log.Where(l => l.Contains("increment achievement " + A.twenty_rows)).Select(l => int.Parse(l.Split(' ').Last())));
+
+        // A second manager, as from its scene loaded again, neither stays nor saves its stale counts.
+        new GameObject("AchievementsManager").AddComponent<AchievementsManager>();
+        Wait(0.1f);
+        EngineHost.ApplicationPause(true);
+        Start();
+        Assert.Equal(20, Steps(A.twenty_rows));
     }
 
     [Fact]
@@ -232,7 +239,7 @@ public class MetaTests : Play
         ToGame();
         Assert.False(Logged("ChartboostAd: showing"));
         Start();
-        Wait(5);
+        Wait(8);
         Assert.Equal(1, Count("ChartboostAd: showing an interstitial"));
         Assert.True(Logged("show_cross_interstitial_Android"));
         Assert.True(Logged("AdmobAd: banner SmartBanner"));
@@ -242,7 +249,7 @@ public class MetaTests : Play
         Wait(1);
         Assert.Equal(1, EngineHost.SceneIndex);
         Assert.Equal(1, Count("ChartboostAd: showing"));
-        Wait(51);
+        Wait(48);
         Assert.Equal(0, Count("banner refreshed"));
         Wait(3);
         Assert.Equal(1, Count("banner refreshed"));
@@ -251,20 +258,30 @@ public class MetaTests : Play
     }
 
     [Fact]
-    public void IosSignInKeepsTheUserIdAndGoesOnToTheGame()
+    public void IosSignInKeepsTheUserIdAndGoesOnToTheGameOnceBothItAndTheSplashAreDone()
     {
         ObscuredPrefs.SetString("userid", "IOSold");
         ObscuredPrefs.SetBool("tutorial", false); // no games-service sign-in of its own
         Start();
         Find("Loader").SendMessage("Login", false);
         Wait(0.1f);
-        Assert.Equal(1, EngineHost.SceneIndex);
+        Assert.Equal(0, EngineHost.SceneIndex);
         Assert.Equal("IOSold", StaticVars.userId);
+        Wait(1.5f);
+        Assert.Equal(1, EngineHost.SceneIndex);
+        Tap();
+        Wait(4); // the game is loaded once: the run goes on
+        Assert.True(StaticVars.gameStarted);
 
         Start();
+        Wait(2);
+        Assert.Equal(0, EngineHost.SceneIndex);
         Find("Loader").SendMessage("Login", true);
         Wait(0.1f);
         Assert.Equal(1, EngineHost.SceneIndex);
+        Tap();
+        Wait(4); // no second load when the sign-in's wait would have run out
+        Assert.True(StaticVars.gameStarted);
         Assert.Equal("IOSlocal", StaticVars.userId);
         Assert.Equal("IOSlocal", ObscuredPrefs.GetString("userid"));
     }

@@ -105,7 +105,7 @@ public abstract class Play : IDisposable
     {
         if (!tutorial) CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetBool("tutorial", false);
         Start();
-        Wait(5);
+        Wait(8);
         Xunit.Assert.Equal(1, EngineHost.SceneIndex);
         EngineHost.Collide(Find("Player"), Find("Rope0"));
         Wait(1);

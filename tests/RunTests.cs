@@ -29,7 +29,7 @@ public class RunTests : Play
         ObscuredPrefs.SetBool("tutorial", false);
         Start();
         Random.InitState(seed);
-        Wait(5);
+        Wait(8);
         EngineHost.Collide(Player, Find("Rope0"));
         Wait(1);
     }
@@ -105,6 +105,12 @@ public class RunTests : Play
         Wait(0.2f); // hanging on past the swing back breaks the row
         Assert.Equal(0, StaticVars.jumpsinaRow);
         Assert.Equal(row + 3, StaticVars.jumpsinaRowBest);
+        // With no drifting prop to tell of it, the world still shifts and the catch counts.
+        Find("Clouds").SetActive(false);
+        Tap();
+        Reach(1);
+        Assert.Equal(4, ScoreScript.score);
+        Near(0, "Rope1");
     }
 
     [Fact]

@@ -10,7 +10,7 @@ public class StartTests : Play
     {
         Wait(1);
         Assert.Equal(0, EngineHost.SceneIndex);
-        Wait(4);
+        Wait(7);
         Assert.Equal(1, EngineHost.SceneIndex);
         Assert.Null(GameObject.Find("LogoContainer"));
         Assert.True(StaticVars.tutorial);
