@@ -42,6 +42,7 @@ public class GooglePlayManager : MonoBehaviour
             //If a Singleton already exists and you find
             //another reference in scene, destroy it!
             Destroy(this.gameObject);
+            return;
         }
         //Sets this to not be destroyed when reloading scene
         DontDestroyOnLoad(gameObject);

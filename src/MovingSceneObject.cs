@@ -27,8 +27,11 @@ public class MovingSceneObject : MonoBehaviour {
     private Vector3 direction = Vector3.right;
 	private Vector3 pos = Vector3.zero;
 
-	private void Start() {
+	private void OnEnable() {
 		GameManager.Moved += Move;
+	}
+
+	private void Start() {
 		pos = transform.position;
 		yOrigin = pos.y;
 		speed = publicSpeed;

@@ -55,6 +55,7 @@ public class MusicScript : MonoBehaviour {
 			instance = this;
 		} else {
 			Destroy (this.gameObject);
+			return;
 		}
 		DontDestroyOnLoad (this.gameObject);
 		au = GetComponent<AudioSource> ();

@@ -27,6 +27,9 @@ public class NotificationManager : MonoBehaviour {
 	void Awake(){
 		if(_instance == null){
 			_instance = this;
+		} else if(_instance != this){
+			Destroy(this.gameObject);
+			return;
 		}
 		DontDestroyOnLoad(this.gameObject);
 

@@ -31,9 +31,10 @@ public class ScreenshotCamera : MonoBehaviour {
             photo.ReadPixels(new Rect(0, 0, 482, 482), 15, 15);
             photo.Apply();
 
-            // Detach the Render Texture from the camera and the active target.
+            // Detach the Render Texture from the camera and the active target, and free it.
             cam.targetTexture = null;
             RenderTexture.active = null;
+            Destroy(rt);
             rt = null;
             photoMaked = true;
         }
