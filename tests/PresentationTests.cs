@@ -1,5 +1,5 @@
-// Jobs 17-20: the crash photo shared with score and best, the screenshot key, the skin's theme with its
-// props and the shark, and the music (rotation, the looping scene, muted around ads and the mystery box).
+// The crash photo shared with score and best, the screenshot key, the skin's theme with its props and
+// the shark, and the music (rotation, the looping scene, muted around ads and the mystery box).
 using System;
 using System.IO;
 using System.Linq;

@@ -4,8 +4,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 2-5, 8, 9 of issue 8 (a run, coins, death and game over, continue, tutorial, pause) and the
-// rules they rest on: obstacle speeds while passable, when an interstitial shows.
+// A run, coins, death and game over, continue, the tutorial and the pause, and the rules they rest on:
+// obstacle speeds while passable, when an interstitial shows.
 public class RunTests : Play
 {
     static GameObject Player { get { return Find("Player"); } }
