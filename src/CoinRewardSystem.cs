@@ -84,7 +84,7 @@ public class CoinRewardSystem : MonoBehaviour {
                         coins[i].t.gameObject.SetActive(false);
                         // Integer division: an amount of 53 over 10 coins pays 5 each, 50 in all,
                         // and the 3 left over are paid at the end.
-                        int aux = (int)amount / coins.Length;
+                        int aux = amount / coins.Length;
 						counter += aux;
 						ScoreScript.coin += aux;
                         // The pitch rises with each coin and is reset to 0.9 by DisableSound.

@@ -43,7 +43,7 @@ public class GeneralSharing : MonoBehaviour {
 
 	void ImageSaved() {
 		ScreenshotHandler.ImageFinishedSaving -= ImageSaved;
-		bool newBest = ScoreScript.score > 0 && ScoreScript.score == (int)ScoreScript.best;
+		bool newBest = ScoreScript.score > 0 && ScoreScript.score == ScoreScript.best;
 		string[] s = StaticVars.allStrings;
 		int p = Languages.STARTPOINT;
 		// "I had score {0} ... and my best {1} {2}": {1} is "is" on a new best, "was" otherwise.

@@ -267,7 +267,7 @@ public class GoogleGPGSListener : MonoBehaviour
 			StaticVars.userId = "ANDROID" + userInfo.id;
 			if (ObscuredPrefs.HasKey("userid"))
 			{
-				if ((ObscuredString)ObscuredPrefs.GetString("userid") != StaticVars.userId)
+				if (ObscuredPrefs.GetString("userid") != StaticVars.userId)
 				{
 					ObscuredPrefs.SetString("userid", StaticVars.userId);
 					ObscuredPrefs.Save();
@@ -394,7 +394,7 @@ public class GoogleGPGSListener : MonoBehaviour
 		if (_debug == true)
 			Debug.Log(GetType().ToString() + " - OnLeaderboardsDismissed() Fired.");
 		checkLoggedOut = true;
-		GooglePlayManager.SaveScore((CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)1);
+		GooglePlayManager.SaveScore(1);
 	}
 
 	private void	OnAchievementsDismissed()
@@ -402,7 +402,7 @@ public class GoogleGPGSListener : MonoBehaviour
 		if (_debug == true)
 			Debug.Log(GetType().ToString() + " - OnAchievementsDismissed() Fired.");
 		checkLoggedOut = true;
-		GooglePlayManager.SaveScore((CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)1);
+		GooglePlayManager.SaveScore(1);
 	}
 
 	private void	OnScoreSubmitted(string leaderboardId)

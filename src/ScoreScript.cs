@@ -72,7 +72,7 @@ public class ScoreScript : MonoBehaviour {
 	}
 
 	public static void GameOver() {
-		bool newBest = score > (int)best;
+		bool newBest = score > best;
 		if (newBest) instance.SetBest(score);
 		ObscuredPrefs.SetInt("best", best);
 		ObscuredPrefs.SetInt("coin", coin);

@@ -9,7 +9,7 @@ public class SerialDictionary {
 		System.Text.StringBuilder sb = new System.Text.StringBuilder();
 		foreach (KeyValuePair<Skin, ObscuredBool> s in dic) {
 			if (sb.Length > 0) sb.Append(',');
-			sb.Append(s.Key.ToString()).Append(':').Append((bool)s.Value ? '1' : '0');
+			sb.Append(s.Key.ToString()).Append(':').Append(s.Value ? '1' : '0');
 		}
 		return sb.ToString();
 	}

@@ -104,7 +104,7 @@ public class ServerConnectivity : MonoBehaviour {
 	}
 
 	static int LocalBest(){
-		return ObscuredPrefs.HasKey("best") ? (int)ObscuredPrefs.GetInt("best") : 0;
+		return ObscuredPrefs.HasKey("best") ? ObscuredPrefs.GetInt("best") : 0;
 	}
 
 	void MergeReply(Dictionary<string,string> reply){
