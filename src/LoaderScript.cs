@@ -172,8 +172,7 @@ public class LoaderScript: MonoBehaviour {
 			temp.Add (Skin.genericfarmer, true);
 			temp.Add (Skin.lordpirate, true);
 			temp.Add (Skin.misspirate, true);
-			Dictionary<Skin,ObscuredBool> playerSkins = temp;
-			StaticVars.playerSkins = playerSkins;
+			StaticVars.playerSkins = temp;
 			ObscuredPrefs.SetString("playerSkins", SerialDictionary.Serialize (StaticVars.playerSkins));
 			ObscuredPrefs.Save ();
 		} else if (ObscuredPrefs.HasKey ("playerSkins")) {

@@ -102,8 +102,7 @@ public class SmartIAPListener : MonoBehaviour
         {
             Debug.Log(GetType().ToString() + " - OnOwnedItemReported(" + sku + ") Fired.");
         }
-        string productID = sku.Substring(24, sku.Length - 24);
-        ActiveItem(productID);
+        ActiveItem(sku.Substring(24, sku.Length - 24));
     }
 
     void ActiveItem(string item)

@@ -213,27 +213,26 @@ public class VideoAdsManager : MonoBehaviour
 	{
 		var scene = SceneManager.GetActiveScene ();
 		if (scene.buildIndex == 1) {
-			ObscuredInt adReward = reward;
-			if (adReward > 0) {
-				if (adReward <= 50) {
+			if (reward > 0) {
+				if (reward <= 50) {
 					if (gameOverScreen != null) {
 						gameOverScreen.SetActive (true);
 					}
 				}
 				if (ScoreScript.instance != null) {
-					if (adReward <= 50) {
-						ScoreScript.coin = ScoreScript.coin + adReward;
+					if (reward <= 50) {
+						ScoreScript.coin = ScoreScript.coin + reward;
 					} else {
-						ScoreScript.instance.OfferWallReward (adReward);
+						ScoreScript.instance.OfferWallReward (reward);
 					}
 				} else {
 					if (ObscuredPrefs.HasKey ("coin")) {
 						var coinNum = ObscuredPrefs.GetInt ("coin");
-						coinNum = coinNum + adReward;
+						coinNum = coinNum + reward;
 						ObscuredPrefs.SetInt ("coin", coinNum);
 						ObscuredPrefs.Save ();
 					} else {
-						ObscuredPrefs.SetInt ("coin", adReward);
+						ObscuredPrefs.SetInt ("coin", reward);
 						ObscuredPrefs.Save ();
 					}
 				}
