@@ -39,8 +39,8 @@ public class AchievementsManager : MonoBehaviour {
 				// when none exists, and its Awake loads the saved progress.
 				_instance = FindObjectOfType<AchievementsManager>();
 				if (_instance == null) {
-					GameObject go3 = new GameObject("AchievementsManager");
-					_instance = go3.AddComponent<AchievementsManager>();
+					GameObject go = new GameObject("AchievementsManager");
+					_instance = go.AddComponent<AchievementsManager>();
 				}
 			}
 
@@ -162,13 +162,13 @@ public class AchievementsManager : MonoBehaviour {
     /// so progress made while signed out is kept and later pushed by LoadAchievements.
     /// </summary>
     public void ProgressiveAchievement(string id, int val, int lenght) {
-        int o = 0;
+        int increment = 0;
         if (achievements.ContainsKey(id)) {
             if (val > AchievementsNames.MaxValue(id)) {
                 val = AchievementsNames.MaxValue(id);
             }
-            o = val - achievements[id];
-            if (o <= 0) {
+            increment = val - achievements[id];
+            if (increment <= 0) {
                 return;
             }
             achievements[id] = val;
@@ -177,7 +177,7 @@ public class AchievementsManager : MonoBehaviour {
             return;
         }
         if (GoogleGPGS.Instance().IsUserLoggedIn()) {
-            GoogleGPGS.Instance().IncrementAchievement(id, o);
+            GoogleGPGS.Instance().IncrementAchievement(id, increment);
         } 
     }
     /// <summary>

@@ -335,12 +335,12 @@ public class GoogleGPGSListener : MonoBehaviour
 	{
 		if (scoreInfo != null)
 		{
-			int _best = 0;
+			int best = 0;
 			if (ObscuredPrefs.HasKey("best"))
-				_best = ObscuredPrefs.GetInt("best");
+				best = ObscuredPrefs.GetInt("best");
 
 
-			if ((int)scoreInfo.rawScore > _best)
+			if ((int)scoreInfo.rawScore > best)
 			{
 				ObscuredPrefs.SetInt("best", (int)scoreInfo.rawScore);
 				ObscuredPrefs.Save();

@@ -137,15 +137,15 @@ public class MusicScript : MonoBehaviour {
 		}
 	}
 
-	public static void SetPitch(float ff){
+	public static void SetPitch(float pitch){
 		if (instance == null) {
 			return;
 		}
 		if (instance.au != null) {
-			instance.au.pitch = ff;
+			instance.au.pitch = pitch;
 		}
 		if (instance.mixer != null) {
-			instance.mixer.SetFloat ("soundPitch", ff);
+			instance.mixer.SetFloat ("soundPitch", pitch);
 		}
 	}
 

@@ -73,13 +73,13 @@ public class MysteryBuy: MonoBehaviour{
 			return;
 		}
 		au.Play ();
-		List<Skin> names = new List<Skin> ();
-		foreach (Skin es in System.Enum.GetValues(typeof(Skin))) {
-			if (es != 0 && es != Skin.shark) {
-				names.Add (es);
+		List<Skin> candidates = new List<Skin> ();
+		foreach (Skin skin in System.Enum.GetValues(typeof(Skin))) {
+			if (skin != 0 && skin != Skin.shark) {
+				candidates.Add (skin);
 			}
 		}
-		Skin[] skins = names.ToArray ();
+		Skin[] skins = candidates.ToArray ();
 		randomSkin = skins [Random.Range (0, skins.Length)];
 		for (int i = 0; i < mysteryBox.transform.GetChild (2).childCount; i++) {
 			mysteryBox.transform.GetChild (2).GetChild(i).GetChild ((int)randomSkin).gameObject.SetActive(true);
@@ -92,12 +92,12 @@ public class MysteryBuy: MonoBehaviour{
 			StaticVars.playerSkins [randomSkin] = true;
 			ObscuredPrefs.SetString ("playerSkins", SerialDictionary.Serialize (StaticVars.playerSkins));
 			CheckSkinCount ();
-			string _eventId = "mystery_earn";
+			string eventId = "mystery_earn";
 			Dictionary<string, string> parameters = new Dictionary<string, string>();
 			parameters.Add("skin", randomSkin.ToString());
 			parameters.Add("coins", ScoreScript.coin.ToString());
 			parameters.Add("skin_count", playerCount.ToString());
-			AnalyticsManager.Log(_eventId, parameters);
+			AnalyticsManager.Log(eventId, parameters);
 			ServerConnectivity.instance.SendSkins ();
 		} else {
 			mysteryBox.Play ("MysteryEarned");

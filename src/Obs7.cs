@@ -28,8 +28,8 @@ public class Obs7 : MonoBehaviour {
     private void Update() {
 	    for (int i = 0; i < 4; i++) {
             // Spaces the four parts 90 degrees apart around the circle.
-            float offset2 = Mathf.Deg2Rad* i * 90;
-            t[i].localPosition = new Vector3(0, Mathf.Sin(Time.time * rotationSpeed+offset2), Mathf.Cos(Time.time * rotationSpeed + offset2)) * radio;
+            float offset = Mathf.Deg2Rad* i * 90;
+            t[i].localPosition = new Vector3(0, Mathf.Sin(Time.time * rotationSpeed+offset), Mathf.Cos(Time.time * rotationSpeed + offset)) * radio;
         }
         // The radius swings between 0.3 and 1.3 and is applied to the positions on the next frame.
         radio = Mathf.Sin(Time.time * scaleSpeed) * radioDelta + radioFixed;

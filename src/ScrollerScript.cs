@@ -175,13 +175,13 @@ public class ScrollerScript : MonoBehaviour {
 		}
 		btnPressed=true;
 		Skin s;
-		List<Skin> dd=new List<Skin>();
+		List<Skin> ownedSkins=new List<Skin>();
 		foreach(KeyValuePair<Skin,ObscuredBool> k in StaticVars.playerSkins){
 			if(k.Value){
-				dd.Add(k.Key);
+				ownedSkins.Add(k.Key);
 			}
 		}
-		s=dd[Random.Range(0,dd.Count)];
+		s=ownedSkins[Random.Range(0,ownedSkins.Count)];
 		StaticVars.skin=s;
 		au.clip=StaticVars.selectClips[(int)s];
 		au.Play();
@@ -212,25 +212,25 @@ public class ScrollerScript : MonoBehaviour {
 			canPressBtn=true;
 			return;
 		}
-		Skin o;
+		Skin boughtSkin;
 		try {
-			o=(Skin)System.Enum.Parse(typeof(Skin),s);
+			boughtSkin=(Skin)System.Enum.Parse(typeof(Skin),s);
 		}catch(System.Exception){
 			return;
 		}
 		au.clip=buyClip;
 		au.Play();
-		StaticVars.playerSkins[o]=true;
+		StaticVars.playerSkins[boughtSkin]=true;
 
 		ObscuredPrefs.SetString("playerSkins",SerialDictionary.Serialize(StaticVars.playerSkins));
 		ObscuredPrefs.Save();
 		if(selectedChild==buySelectedChild)
-			CheckMonkey(o.ToString());
+			CheckMonkey(boughtSkin.ToString());
 		ChangeColor(buySelectedChild,Color.white);
 		int c=buttons.CheckSkinCount();
 		if(!alreadyHave){
 			AnalyticsManager.Log("skin_bought",new Dictionary<string, string>{
-				{"skin",o.ToString()},
+				{"skin",boughtSkin.ToString()},
 				{"coins",ScoreScript.coin.ToString()},
 				{"skin_count",c.ToString()}
 			});
