@@ -75,7 +75,7 @@ public class MysteryBuy: MonoBehaviour{
 		au.Play ();
 		List<Skin> candidates = new List<Skin> ();
 		foreach (Skin skin in System.Enum.GetValues(typeof(Skin))) {
-			if (skin != 0 && skin != Skin.shark) {
+			if (skin != Skin.mrmonkey && skin != Skin.shark) {
 				candidates.Add (skin);
 			}
 		}
